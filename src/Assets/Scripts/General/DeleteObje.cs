@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DeleteObje : MonoBehaviour
+{
+    private void Awake()
+    {
+        Destroy(gameObject);
+    }
+}

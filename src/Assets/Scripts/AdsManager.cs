@@ -33,6 +33,7 @@ public class AdsManager : MonoBehaviour
         buyDance,
         tryCharacter,
         unlockSecretCharacter,
+        InMenu
     }
 
     public RewardedSource rewardedSource;
@@ -41,10 +42,10 @@ public class AdsManager : MonoBehaviour
 
     public void Awake()
     {
-        RLAdvertisementManager.Instance.init(_rewardedVideoAdUnits, _bannerAdUnits, _interstitialAdUnits);
-        RLAdvertisementManager.Instance.rewardedAdResultCallback = RewardedAdResultCallback;
         if (adsManager == null)
         {
+            RLAdvertisementManager.Instance.init(_rewardedVideoAdUnits, _bannerAdUnits, _interstitialAdUnits);
+            RLAdvertisementManager.Instance.rewardedAdResultCallback = RewardedAdResultCallback;
             adsManager = this;
             DontDestroyOnLoad(gameObject);
         }

@@ -42,7 +42,7 @@ public class CameraManager : MonoBehaviour
 
     private bool _inGame;
 
-    public void ChangeCameraPosition(int cameraState, Transform lastCharacterTransform)
+    public void ChangeCameraPosition(int cameraState, Transform lastCharacterTransform = null)
     {
         transform.DOKill(true);
 

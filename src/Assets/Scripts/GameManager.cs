@@ -90,6 +90,8 @@ public class GameManager : MonoBehaviour
 
     [Header("ScoreBoard")]
     public InputField playerNameInputField;
+    public List<Text> scoreNameList;
+    public List<Text> scoreList;
 
     public static int playerKill;
     public static int playerRank;
@@ -266,8 +268,21 @@ public class GameManager : MonoBehaviour
     private void GameManager_DieEvent(Transform trans, Transform killTrans)
     {
         characterList.Remove(trans);
+        AddScore(trans);
+        if (trans.GetComponent<BaseController>().playerCharacter)
+        {
+            PlayerFinish(characterList.Count + 1);
+            UIManager.uiManager.PlayerDeadScoreBoard(trans.name, playerRank, killTrans.name, playerKill);
+        }
         if (characterList.Count == 1)
         {
+            AddScore(characterList[0]);
+            if (characterList[0].GetComponent<BaseController>().playerCharacter)
+            {
+                PlayerFinish(1);
+                UIManager.uiManager.PlayerWinScoreBoard(characterList[0].name, playerKill);
+            }
+            UIManager.uiManager.ScoreBoard(scoreNameList, scoreNames, scoreList, scoreKills);
             if (characterList[0].GetComponent<BaseController>().playerCharacter)
             {
                 characterList[0].GetComponent<Animator>().SetTrigger("win" + DanceManager.danceManager.chosenDance);
@@ -302,6 +317,22 @@ public class GameManager : MonoBehaviour
             }
             
         }
+    }
+
+    List<string> scoreNames = new List<string>();
+    List<int> scoreKills = new List<int>();
+
+    void AddScore(Transform trans)
+    {
+        scoreNames.Add(trans.name);
+        scoreKills.Add(trans.GetComponent<BaseController>().KillCount);
+    }
+
+    void PlayerFinish(int rank)
+    {
+        playerRank = rank;
+        gameTime = PlayerData.FinishTime();
+        GameFinishAnalytics();
     }
 
     public IEnumerator PlayerCharacterCraete(Vector3 pos)

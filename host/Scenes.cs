@@ -1069,7 +1069,7 @@ public static class Scenes
         g.escapeDodgeUseChance = 10f;
         g.ballStateDodgeUseTime = 1f;
         g.ballStateDodgeChance = 10f;
-        g.stunPrecedenceChance = 90f;
+        g.stunPrecedenceChance = 50f;
 
         // RemoteManager's defaults overwrite these in GameManager.RemoteSetting; the same values stand here.
         g.fingerUpMove = true;

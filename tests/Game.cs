@@ -34,6 +34,10 @@ public static class Game
         GameManager.newCharacterUnlocked = false;
         CharacterManager.tryCharacter.Clear();
         RollicGames.Advertisements.RLAdvertisementManager.Instance = new RollicGames.Advertisements.RLAdvertisementManager();
+        GameAnalyticsSDK.GameAnalytics.Recorded.Clear();
+        Firebase.Analytics.FirebaseAnalytics.Recorded.Clear();
+        Facebook.Unity.FB.Recorded.Clear();
+        com.adjust.sdk.Adjust.Recorded.Clear();
         UnityEngine.Random.InitState(7);
         PlayerPrefs.Open(prefsFile);
         Scenes.Register();
@@ -70,5 +74,61 @@ public static class Game
             Do("click CharacterManager.NextCharacter");
         }
         throw new InvalidOperationException("no such character in the store");
+    }
+
+    public static BaseController Me => GameManager.gameManager.player.GetComponent<BaseController>();
+
+    // Play pressed; at "Go!" the AIs are told to stand still, so the player's own moves decide.
+    public static void StartMatch(string button = "click GameManager.StartGame")
+    {
+        Do(button, "wait 3.1");
+        GameManager.gameManager.AIActive = false;
+    }
+
+    // Holds the joystick towards the point until the player is within reach of it.
+    public static void WalkTo(BaseController me, Vector3 point, float reach = 0.3f, float limit = 10)
+    {
+        for (float t = 0; t < limit; t += 0.1f)
+        {
+            Vector3 d = point - me.transform.position;
+            d.y = 0;
+            if (d.magnitude < reach || me.carryingBall && point == Ball.ball.transform.position)
+            {
+                break;
+            }
+            Do(FormattableString.Invariant($"move {d.x} {d.z}"), "wait 0.1");
+        }
+        Do("move 0 0");
+    }
+
+    public static void PickUpBall(BaseController me)
+    {
+        for (int i = 0; i < 20 && !me.carryingBall; i++)
+        {
+            WalkTo(me, Ball.ball.transform.position, 0.3f, 1);
+        }
+    }
+
+    // Turns the player to face the target and taps.
+    public static void ThrowAt(BaseController me, Transform target)
+    {
+        Vector3 d = target.position - me.transform.position;
+        Do(FormattableString.Invariant($"move {d.x} {d.z}"), "wait 0.04", "move 0 0", "tap", "wait 1.5");
+    }
+
+    public static Transform Nearest(BaseController me)
+    {
+        return GameManager.characterList.Where(t => t != me.transform).OrderBy(t => Vector3.Distance(t.position, me.transform.position)).First();
+    }
+
+    // The player picks up and throws until one character is left standing.
+    public static void PlayToWin()
+    {
+        for (int i = 0; i < 100 && GameManager.characterList.Count > 1; i++)
+        {
+            PickUpBall(Me);
+            ThrowAt(Me, Nearest(Me));
+        }
+        Do("wait 3");
     }
 }

@@ -153,6 +153,10 @@ public static class Commands
             {
                 behaviour.StartCoroutine(routine);
             }
+            else if (method.ReturnType != typeof(void))
+            {
+                called += " -> " + (result ?? "null");
+            }
         }
         catch (TargetInvocationException e)
         {
@@ -559,7 +563,7 @@ public static class Commands
                 .Append(" · reward ").Append(TournamentManager.reward ? "ready" : "no").AppendLine();
         }
 
-        if (GameManager.gameManager != null && !GameManager.tutorial)
+        if (GameManager.gameManager != null && !GameManager.tutorial && ui.mainMenu != null && ui.mainMenu.activeInHierarchy)
         {
             s.Append("settings: vibration ").Append(GameManager.gameManager.isVibration ? "on" : "off")
                 .Append(" · sound ").Append(AudioListener.volume > 0.5f ? "on" : "off")
@@ -848,9 +852,19 @@ public static class Commands
         return Regex.Replace(text, @"\s*\r?\n\s*", " ").Trim();
     }
 
+    // The exception and the first frame of the game's own code it passed through.
     static string Describe(Exception e)
     {
-        string where = e.StackTrace == null ? "" : " at " + OneLine(e.StackTrace.Split('\n')[0].Trim());
+        string where = "";
+        if (e.StackTrace != null)
+        {
+            string[] frames = e.StackTrace.Split('\n').Select(f => f.Trim()).Where(f => f.Length > 0).ToArray();
+            string frame = frames.FirstOrDefault(f => !f.StartsWith("at System.") && !f.StartsWith("at Microsoft.")) ?? frames.FirstOrDefault();
+            if (frame != null)
+            {
+                where = " (" + Regex.Replace(frame, @" in .*$", "") + ")";
+            }
+        }
         return e.GetType().Name + ": " + e.Message + where;
     }
 

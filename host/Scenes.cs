@@ -39,7 +39,7 @@ public static class Scenes
 
         CameraManager cameraManager = BuildCamera(false);
         GameObject platform = BuildPlatform(cameraManager);
-        Ball ball = BuildBall(true, out GameObject shadow);
+        Ball ball = BuildBall(true, out GameObject _);
 
         // 3D objects of the menu and the store.
         GameObject previewCharacter = Character("PreviewCharacter", null, true);
@@ -90,7 +90,7 @@ public static class Scenes
         Btn("SettingsButton", mainMenu.transform, "Settings", "UIManager.SettingsButton");
         GameObject vibrationButton = SettingButton("VibrationButton", mainMenu.transform, "Vibration", "UIManager.VibrationButton", out Image vibrationImage);
         GameObject soundButton = SettingButton("SoundButton", mainMenu.transform, "Sound", "AudioManager.ToggleVolume", out Image soundImage);
-        GameObject restoreButton = SettingButton("RestoreButton", mainMenu.transform, "Restore purchases", "UIManager.RestoreIAP", out Image restoreIcon);
+        GameObject restoreButton = SettingButton("RestoreButton", mainMenu.transform, "Restore purchases", "UIManager.RestoreIAP", out Image _);
         GameObject removeAdsButton = Btn("RemoveAdsButton", mainMenu.transform, "Remove ads", "UIManager.RemoveAdsButton").gameObject;
 
         LockedImages locked = BuildLockedImages(mainMenu.transform, rewardedButtons);
@@ -296,7 +296,7 @@ public static class Scenes
 
         BuildPrefabManager();
 
-        AudioManager audioManager = BuildAudioManager(soundImage);
+        BuildAudioManager(soundImage);
 
         ButtonManager buttonManager = new GameObject("ButtonManager").AddComponent<ButtonManager>();
         buttonManager.rewardedButton = rewardedButtons;
@@ -842,6 +842,7 @@ public static class Scenes
                 preview.transform.SetParent(frame.transform, false);
                 preview.AddComponent<MeshFilter>().mesh = Resources.Load<Mesh>("Balls/Ball" + i);
                 preview.AddComponent<MeshRenderer>().material = Resources.Load<Material>("Balls/Ball" + i);
+                preview.AddComponent<RotateBall>().rotate = new Vector3(0, 60, 0);
             }
             GameObject lockObject = new GameObject("Lock");
             lockObject.transform.SetParent(frame.transform, false);

@@ -24,8 +24,12 @@ public class MatchTests
     public void AfterALossTheEndMenuShowsThePlaceAndContinueBanksTheGold()
     {
         Game.FirstStart();
+        PlayerPrefs.SetInt("Exp", 9);
         Game.Do("click DailyRewardManager.Claim", "click GameManager.StartGame", "wait 240");
         Assert.False(GameManager.gameManager.player);
+        Assert.Equal(2, PlayerPrefs.GetInt("Level"));
+        Assert.True(CharacterManager.characterManager.CharacterUnlocked(10));
+        Assert.True(Game.Active(StoreManager.storeManager.skinsButtonExclamationMark));
         int rank = GameManager.playerRank;
         Assert.InRange(rank, 2, 5);
         Assert.True(Game.Active(UIManager.uiManager.loser));
@@ -43,6 +47,8 @@ public class MatchTests
         Assert.Equal(gold + earned, GoldManager.goldManager.goldAmount);
         Assert.True(Game.Active(UIManager.uiManager.mainMenu));
         Assert.Equal(1, RLAdvertisementManager.Instance.interstitialShown);
+        Game.Do("wait 1.5");
+        Assert.Equal(Vector3.one, CharacterManager.characterManager.characterUnlockedNotification.transform.localScale);
 
         Game.Restart();
         Assert.Equal(1, StatsManager.statsManager.playerStats.gamesPlayed);

@@ -152,4 +152,22 @@ public class StoreTests
         Assert.False(Game.Active(StoreManager.storeManager.ballsButtonExclamationMark));
         Assert.DoesNotContain(StoreManager.storeManager.ballPanelExclamationMarks, Game.Active);
     }
+
+    [Fact]
+    public void SavedCharactersLoadUnlockedOnesFirstAndKeepTheirAdProgress()
+    {
+        Game.FirstStart();
+        Assert.Equal(2, PlayerPrefs.GetInt("DataInitialization"));
+        Assert.Equal(Enumerable.Range(0, 21), Characters.characterList.Select(c => c.id));
+
+        Game.Browse(c => c.id == 5);
+        Game.Do("key Q", "click CharacterManager.UnlockButton", "wait 0.1");
+        Assert.Equal(new[] { 0, 5, 1, 2 }, Characters.characterList.Take(4).Select(c => c.id));
+
+        Character byAds = Game.Browse(c => c.unlockType == UnlockType.byAds);
+        Game.Do("click CharacterManager.UnlockButton");
+        Game.Restart();
+        Assert.Equal(byAds.rewardedCost, Characters.characterList.Single(c => c.id == byAds.id).rewardedCost);
+        Assert.Equal(new[] { 0, 5, 1, 2 }, Characters.characterList.Take(4).Select(c => c.id));
+    }
 }

@@ -35,6 +35,8 @@ public class MatchTests
         Assert.True(Game.Active(UIManager.uiManager.loser));
         Assert.Equal(UIManager.uiManager.placeTexts[rank - 1], UIManager.uiManager.placeText.text);
         Assert.Equal("#" + rank, UIManager.uiManager.rank.text);
+        Assert.Equal(GameManager.playerKill.ToString(), UIManager.uiManager.killCount.text);
+        Assert.Contains(GameAnalyticsSDK.GameAnalytics.Recorded, line => line.Contains("Complete"));
         int earned = GameManager.lastEarnGold;
         Assert.Equal("+" + earned, UIManager.uiManager.goldText.text);
         Assert.True(earned > 0);

@@ -333,6 +333,7 @@ public class GameManager : MonoBehaviour
         playerRank = rank;
         gameTime = PlayerData.FinishTime();
         GameFinishAnalytics();
+        AnalyticsManager.LevelComplate();
     }
 
     public IEnumerator PlayerCharacterCraete(Vector3 pos)

@@ -21,9 +21,10 @@ public static class Commands
 
     static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
+    // The line's command word is quit or exit (Execute answers "bye"; the start program stops).
     public static bool IsQuit(string line)
     {
-        string word = line.Trim().ToLowerInvariant();
+        string word = line.Trim().Split(' ')[0].ToLowerInvariant();
         return word == "quit" || word == "exit";
     }
 
@@ -33,6 +34,10 @@ public static class Commands
         if (line.Length == 0 || line.StartsWith("#"))
         {
             return "";
+        }
+        if (IsQuit(line))
+        {
+            return "bye";
         }
 
         int space = line.IndexOf(' ');
@@ -64,9 +69,6 @@ public static class Commands
                     return Show();
                 case "prefs":
                     return Prefs(rest);
-                case "quit":
-                case "exit":
-                    return "bye";
                 case "help":
                     return Help;
                 default:
@@ -205,19 +207,9 @@ public static class Commands
             value = i;
             return true;
         }
-        if (type == typeof(long) && long.TryParse(text, NumberStyles.Integer, Invariant, out long l))
-        {
-            value = l;
-            return true;
-        }
         if (type == typeof(float) && float.TryParse(text, NumberStyles.Float, Invariant, out float f))
         {
             value = f;
-            return true;
-        }
-        if (type == typeof(double) && double.TryParse(text, NumberStyles.Float, Invariant, out double d))
-        {
-            value = d;
             return true;
         }
         if (type == typeof(bool))

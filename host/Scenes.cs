@@ -453,7 +453,6 @@ public static class Scenes
         GameObject indicator = new GameObject("Indicator");
         indicator.transform.position = new Vector3(0, 0, 0);
         SphereCollider indicatorCollider = indicator.AddComponent<SphereCollider>();
-        indicatorCollider.isTrigger = true;
         indicatorCollider.radius = 1f;
         indicator.AddComponent<Indicator>();
         GameObject marker = new GameObject("Marker");
@@ -598,7 +597,6 @@ public static class Scenes
         go.layer = LayerMask.NameToLayer("Ball");
         go.transform.position = new Vector3(0, 0.3f, 0);
         SphereCollider sphere = go.AddComponent<SphereCollider>();
-        sphere.isTrigger = true;
         sphere.radius = 0.75f;
         go.AddComponent<MeshFilter>().mesh = Resources.Load<Mesh>("Balls/Ball0");
         go.AddComponent<MeshRenderer>().material = Resources.Load<Material>("Balls/Ball0");
@@ -653,7 +651,6 @@ public static class Scenes
         go.tag = "Player";
         go.AddComponent<Animator>();
         CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
-        capsule.isTrigger = true;
         capsule.radius = 0.5f;
         capsule.height = 2f;
         capsule.center = new Vector3(0, 1, 0);
@@ -747,14 +744,14 @@ public static class Scenes
     // The AI's state machine (see PLAN.md, "Facts the scripts imply"). Each transition's state list is indexed by its decision's result.
     public static void BuildStates(out State firstState, out State remainState)
     {
-        State remain = NewState("RemainState");
-        State first = NewState("FirstState");
-        State ballState = NewState("BallState");
-        State fire = NewState("FireState");
-        State throwState = NewState("ThrowState");
-        State decide = NewState("DecideState");
-        State roam = NewState("RoamState");
-        State escape = NewState("EscapeState");
+        State remain = So<State>("RemainState");
+        State first = So<State>("FirstState");
+        State ballState = So<State>("BallState");
+        State fire = So<State>("FireState");
+        State throwState = So<State>("ThrowState");
+        State decide = So<State>("DecideState");
+        State roam = So<State>("RoamState");
+        State escape = So<State>("EscapeState");
 
         MoveAction move = So<MoveAction>("Move");
         DodgeAction dodge = So<DodgeAction>("Dodge");
@@ -787,11 +784,6 @@ public static class Scenes
 
         firstState = first;
         remainState = remain;
-    }
-
-    static State NewState(string name)
-    {
-        return So<State>(name);
     }
 
     static T So<T>(string name) where T : ScriptableObject
@@ -1237,15 +1229,17 @@ public static class Scenes
         }
     }
 
+    // How each of the nine balls (and each of the nine dances) unlocks, by index.
+    static readonly CharacterManager.UnlockType[] ItemUnlockTypes =
+    {
+        CharacterManager.UnlockType.byGold, CharacterManager.UnlockType.byGold, CharacterManager.UnlockType.byGold,
+        CharacterManager.UnlockType.byAds, CharacterManager.UnlockType.byAds, CharacterManager.UnlockType.byLevel,
+        CharacterManager.UnlockType.byLevel, CharacterManager.UnlockType.byLevel, CharacterManager.UnlockType.byGold
+    };
+
     // Balls 0-8: 0 unlocked; gold, ads and level; each with its mesh, material and particle trail (the ball's child i).
     static void FillBalls(BallManager b, Ball ball)
     {
-        CharacterManager.UnlockType[] types =
-        {
-            CharacterManager.UnlockType.byGold, CharacterManager.UnlockType.byGold, CharacterManager.UnlockType.byGold,
-            CharacterManager.UnlockType.byAds, CharacterManager.UnlockType.byAds, CharacterManager.UnlockType.byLevel,
-            CharacterManager.UnlockType.byLevel, CharacterManager.UnlockType.byLevel, CharacterManager.UnlockType.byGold
-        };
         int[] goldCosts = { 0, 300, 600, 0, 0, 0, 0, 0, 1500 };
         int[] levels = { 0, 0, 0, 0, 0, 3, 5, 8, 0 };
         b.balls = new List<BallData>();
@@ -1254,12 +1248,12 @@ public static class Scenes
             BallData data = new BallData();
             data.id = i;
             data.unlocked = i == 0;
-            data.unlockType = types[i];
+            data.unlockType = ItemUnlockTypes[i];
             data.mesh = Resources.Load<Mesh>("Balls/Ball" + i);
             data.material = Resources.Load<Material>("Balls/Ball" + i);
             data.trans = ball.transform.GetChild(i);
             data.goldCost = goldCosts[i];
-            data.rewardedCost = types[i] == CharacterManager.UnlockType.byAds ? 1 : 0;
+            data.rewardedCost = ItemUnlockTypes[i] == CharacterManager.UnlockType.byAds ? 1 : 0;
             data.neededLevel = levels[i];
             b.balls.Add(data);
         }
@@ -1269,12 +1263,6 @@ public static class Scenes
     // Dances 1-9 (ids; index id - 1): 1 unlocked; gold, ads and level.
     static void FillDances(DanceManager d)
     {
-        CharacterManager.UnlockType[] types =
-        {
-            CharacterManager.UnlockType.byGold, CharacterManager.UnlockType.byGold, CharacterManager.UnlockType.byGold,
-            CharacterManager.UnlockType.byAds, CharacterManager.UnlockType.byAds, CharacterManager.UnlockType.byLevel,
-            CharacterManager.UnlockType.byLevel, CharacterManager.UnlockType.byLevel, CharacterManager.UnlockType.byGold
-        };
         int[] goldCosts = { 0, 300, 600, 0, 0, 0, 0, 0, 1200 };
         int[] levels = { 0, 0, 0, 0, 0, 4, 6, 10, 0 };
         d.dances = new List<Dance>();
@@ -1283,9 +1271,9 @@ public static class Scenes
             Dance dance = New<Dance>();
             dance.id = i + 1;
             dance.unlocked = i == 0;
-            dance.unlockType = types[i];
+            dance.unlockType = ItemUnlockTypes[i];
             dance.goldCost = goldCosts[i];
-            dance.rewardedCost = types[i] == CharacterManager.UnlockType.byAds ? 1 : 0;
+            dance.rewardedCost = ItemUnlockTypes[i] == CharacterManager.UnlockType.byAds ? 1 : 0;
             dance.neededLevel = levels[i];
             d.dances.Add(dance);
         }

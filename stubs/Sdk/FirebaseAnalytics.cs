@@ -14,11 +14,6 @@ namespace Firebase.Analytics
             Record(name);
         }
 
-        public static void LogEvent(string name, string parameterName, int parameterValue)
-        {
-            Record(Invariant($"{name} {parameterName}={parameterValue}"));
-        }
-
         public static void LogEvent(string name, string parameterName, double parameterValue)
         {
             Record(Invariant($"{name} {parameterName}={parameterValue}"));

@@ -22,13 +22,12 @@ namespace UnityEngine
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<(Object obj, double due)> destroys = new List<(Object, double)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-        static readonly Dictionary<Type, MethodInfo[]> hooks = new Dictionary<Type, MethodInfo[]>();
         static int pendingScene = -1;
         static bool building;
         internal static int frame;
         internal static double now;
 
-        enum Hook { Awake, OnEnable, OnDisable, Start, FixedUpdate, Update, LateUpdate, OnDestroy, OnTriggerEnter }
+        enum Hook { Awake, OnEnable, OnDisable, Start, FixedUpdate, Update, LateUpdate, OnTriggerEnter }
 
         class Invocation
         {
@@ -45,7 +44,7 @@ namespace UnityEngine
         {
             if (!scenes.TryGetValue(buildIndex, out Action builder)) throw new ArgumentException("Scene " + buildIndex + " is not registered");
             foreach (GameObject go in objects.ToArray())
-                if (!go.destroyed && go.transform.parent is null && !go.kept && !go.prefab) DestroyNow(go);
+                if (!go.destroyed && go.transform.parent is null && !go.kept) DestroyNow(go);
             Prune();
             ActiveScene = buildIndex;
             building = true;
@@ -62,6 +61,7 @@ namespace UnityEngine
 
         internal static void RequestScene(int buildIndex) { pendingScene = buildIndex; }
 
+        // A prefab stays out of the scene (never woken) and, like any root not kept, is destroyed by the next scene load.
         public static GameObject MakePrefab(GameObject go)
         {
             go.prefab = true;
@@ -195,12 +195,11 @@ namespace UnityEngine
                     }
         }
 
-        internal static Object Clone(Object original, (Vector3, Quaternion)? pose)
+        internal static GameObject Clone(GameObject original, (Vector3, Quaternion)? pose)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            Object copy = Cloner.Clone(original, out List<GameObject> made);
-            if (made.Count == 0) return copy;
-            Transform src = (original as GameObject ?? ((Component)original).gameObject).transform, t = made[0].transform;
+            GameObject copy = Cloner.Clone(original, out List<GameObject> made);
+            Transform src = original.transform, t = copy.transform;
             (t.position, t.rotation) = pose ?? (src.position, src.rotation);
             foreach (GameObject g in made)
                 foreach (Component c in g.Components.ToArray())
@@ -225,8 +224,6 @@ namespace UnityEngine
                     mb.isOn = false;
                     Call(mb, Hook.OnDisable);
                 }
-            foreach (Component c in comps)
-                if (c is MonoBehaviour mb && mb.awoken) Call(mb, Hook.OnDestroy);
             foreach (Component c in comps)
             {
                 c.destroyed = true;
@@ -283,10 +280,7 @@ namespace UnityEngine
 
         static object Call(MonoBehaviour mb, Hook h, params object[] args)
         {
-            Type t = mb.GetType();
-            if (!hooks.TryGetValue(t, out MethodInfo[] ms))
-                hooks[t] = ms = Enum.GetValues<Hook>().Select(x => Find(t, x.ToString(), x == Hook.OnTriggerEnter ? 1 : 0)).ToArray();
-            MethodInfo m = ms[(int)h];
+            MethodInfo m = Find(mb.GetType(), h.ToString(), args.Length);
             return m == null ? null : Call(mb, m, args);
         }
 
@@ -354,9 +348,7 @@ namespace UnityEngine
         public static float realtimeSinceStartup => (float)Engine.now;
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal int gen, frame;
@@ -368,7 +360,7 @@ namespace UnityEngine
         internal bool Ready() => Engine.now >= until - 1e-6;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }

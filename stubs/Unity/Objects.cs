@@ -30,8 +30,8 @@ namespace UnityEngine
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, (position, rotation));
+        public static GameObject Instantiate(GameObject original) => Engine.Clone(original, null);
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Engine.Clone(original, (position, rotation));
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
 
         public static void DontDestroyOnLoad(Object target)
@@ -49,8 +49,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
         [NonSerialized] internal bool kept, prefab;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -131,8 +129,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) Engine.Sync(mb);
             }
         }
-
-        public bool isActiveAndEnabled => _enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -160,18 +156,10 @@ namespace UnityEngine
         internal static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
             ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 
-        internal static Object Clone(Object original, out List<GameObject> made)
+        internal static GameObject Clone(GameObject src, out List<GameObject> made)
         {
             made = new List<GameObject>();
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src is null)
-            {
-                var copy = (Object)New(original.GetType());
-                CopyFields(original, copy, map);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             List<GameObject> all = Engine.Subtree(src);
             foreach (GameObject g in all)
             {
@@ -189,7 +177,7 @@ namespace UnityEngine
             }
             made[0].name = src.name + "(Clone)";
             made[0].transform.parentField = null;
-            return (Object)map[original];
+            return made[0];
         }
 
         static FieldInfo[] Fields(Type t)

@@ -1,4 +1,4 @@
-// Stand-in for Unity physics: sphere/capsule/box colliders scaled by their transform, trigger enters, OverlapSphere, layers.
+// Stand-in for Unity physics: sphere/capsule colliders scaled by their transform, trigger enters, OverlapSphere, layers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
 
         // Nearest point of the collider's volume to p (p itself when inside).
         public virtual Vector3 ClosestPoint(Vector3 p) => transform.position;
@@ -35,30 +34,16 @@ namespace UnityEngine
         public float radius = 0.5f;
         public float height = 2f;
         public Vector3 center;
-        public int direction = 1;
 
+        // Along the local y axis.
         public override Vector3 ClosestPoint(Vector3 p)
         {
-            Vector3 s = transform.lossyScale, axis = direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
-            float along = Math.Abs(direction == 0 ? s.x : direction == 2 ? s.z : s.y);
-            float r = radius * (direction == 0 ? Math.Max(Math.Abs(s.y), Math.Abs(s.z)) : direction == 2 ? Math.Max(Math.Abs(s.x), Math.Abs(s.y)) : Math.Max(Math.Abs(s.x), Math.Abs(s.z)));
-            float half = Math.Max(0, height * along / 2 - r);
-            Vector3 c = transform.TransformPoint(center), a = transform.rotation * axis;
+            Vector3 s = transform.lossyScale;
+            float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.z));
+            float half = Math.Max(0, height * Math.Abs(s.y) / 2 - r);
+            Vector3 c = transform.TransformPoint(center), a = transform.up;
             float t = Mathf.Clamp(Vector3.Dot(p - c, a), -half, half);
             return Ball(p, c + a * t, r);
-        }
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 size = Vector3.one;
-        public Vector3 center;
-
-        public override Vector3 ClosestPoint(Vector3 p)
-        {
-            Vector3 l = transform.InverseTransformPoint(p) - center, h = size / 2;
-            l = new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z));
-            return transform.TransformPoint(l + center);
         }
     }
 

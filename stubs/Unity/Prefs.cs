@@ -28,7 +28,6 @@ namespace UnityEngine
         public static SortedDictionary<string, object> Entries => new SortedDictionary<string, object>(data, StringComparer.Ordinal);
         public static bool HasKey(string key) => data.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);

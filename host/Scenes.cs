@@ -1064,20 +1064,7 @@ public static class Scenes
         g.ballStateDodgeChance = 10f;
         g.stunPrecedenceChance = 50f;
 
-        // RemoteManager's defaults overwrite these in GameManager.RemoteSetting; the same values stand here.
-        g.fingerUpMove = true;
-        g.throwAngle = 15f;
-        g.playerAssist = 5f;
-        g.aimAssistanceOneChance = 60f;
-        g.aimAssistanceChance = 50f;
-        g.characterCount = 5;
-        g.endGameGoldFactor = 1f;
-        g.endGameXpFactor = 1f;
-        g.rewardedMultiplierForGold = 3;
-        g.minSecondsBetweenInterstitials = 30;
-        g.isFlag = true;
-        g.isDailyReward = true;
-        g.bannerActive = true;
+        // fingerUpMove, throwAngle, characterCount and the other remote settings come from RemoteManager (GameManager.RemoteSetting).
 
         g.characterDistance = 10;
 

@@ -301,29 +301,17 @@ public static class Scenes
         ButtonManager buttonManager = new GameObject("ButtonManager").AddComponent<ButtonManager>();
         buttonManager.rewardedButton = rewardedButtons;
 
-        GameObject managers = new GameObject("GameManager");
-        GameManager gameManager = managers.AddComponent<GameManager>();
-        UIManager uiManager = managers.AddComponent<UIManager>();
-        CharacterManager characterManager = managers.AddComponent<CharacterManager>();
-
-        TuneGameManager(gameManager);
-        gameManager.currentPlatform = platform;
-        gameManager.joystick = hud.joystick;
-        gameManager.countdownText = hud.countdown;
-        gameManager.playerNameInputField = nickname;
+        GameManager gameManager = BuildManagers(platform, hud, nickname, mainMenu, locked, removeAdsButton, vibrationImage, dancesMenu, previewCharacter);
+        UIManager uiManager = gameManager.GetComponent<UIManager>();
+        CharacterManager characterManager = gameManager.GetComponent<CharacterManager>();
         gameManager.scoreNameList = end.names;
         gameManager.scoreList = end.scores;
 
-        FillUIManager(uiManager);
-        uiManager.mainMenu = mainMenu;
-        uiManager.inGameMenu = hud.menu;
         uiManager.endGameMenu = end.menu;
         uiManager.tutorial = howToPlay;
         uiManager.winner = end.winner;
         uiManager.loser = end.loser;
         uiManager.dailyReward = dailyReward;
-        uiManager.lockedImages = locked.root;
-        uiManager.removeAdsButton = removeAdsButton;
         uiManager.tournamentPanel = tournamentPanel;
         uiManager.tournamentMainPanel = tournamentMainPanel;
         uiManager.secretCharacterUnlockMenu = secretMenu;
@@ -332,10 +320,6 @@ public static class Scenes
         uiManager.killCount = end.killCount;
         uiManager.rank = end.rank;
         uiManager.goldText = end.goldText;
-        uiManager.stunImage = hud.stunImage;
-        uiManager.killCountText = hud.killCount;
-        uiManager.hitText = hud.hitText;
-        uiManager.breakStunText = hud.breakStunText;
         uiManager.ratePanel = ratePanel;
         uiManager.placeText = end.placeText;
         uiManager.placeImage = end.placeImage;
@@ -344,11 +328,9 @@ public static class Scenes
         uiManager.vibrationButton = vibrationButton;
         uiManager.soundButton = soundButton;
         uiManager.restoreIap = restoreButton;
-        uiManager.vibrationImage = vibrationImage;
         uiManager.storeMenu = storeMenu;
         uiManager.cosmeticsMenu = cosmeticsMenu;
         uiManager.ballsMenu = ballsMenu;
-        uiManager.dancesMenu = dancesMenu;
         uiManager.leftArrow = leftArrow;
         uiManager.rightArrow = rightArrow;
         uiManager.gameLogo = gameLogo;
@@ -360,13 +342,8 @@ public static class Scenes
         uiManager.ballPanel = ballPanelObject;
         uiManager.dancePanel = dancePanelObject;
 
-        FillCharacters(characterManager);
-        characterManager.previewCharacter = previewCharacter;
-        SetLockedImages(characterManager, locked);
         characterManager.characterUnlockedNotification = notification;
         characterManager.unlockedCharacterSprites = Sprites("UI/UnlockedCharacter", 6);
-
-        new GameObject("DataManager").AddComponent<DataManager>();
 
         TournamentManager tournament = new GameObject("TournamentManager").AddComponent<TournamentManager>();
         tournament.inTime = inTime;
@@ -507,6 +484,23 @@ public static class Scenes
             "You won!"
         };
 
+        GameManager gameManager = BuildManagers(platform, hud, nickname, mainMenu, locked, removeAdsButton, vibrationImage, dancesMenu, previewCharacter);
+        gameManager.scoreNameList = new List<Text>();
+        gameManager.scoreList = new List<Text>();
+        UIManager uiManager = gameManager.GetComponent<UIManager>();
+        uiManager.endGameMenu = endMenu;
+        uiManager.MultiplierText = multiplierText;
+        uiManager.continueButtonText = continueText;
+    }
+
+    #endregion
+
+    #region Shared parts
+
+    // GameManager, UIManager and CharacterManager on one object (in that wake order), with what both scenes give them; then the DataManager.
+    static GameManager BuildManagers(GameObject platform, Hud hud, InputField nickname, GameObject mainMenu, LockedImages locked,
+        GameObject removeAdsButton, Image vibrationImage, GameObject dancesMenu, GameObject previewCharacter)
+    {
         GameObject managers = new GameObject("GameManager");
         GameManager gameManager = managers.AddComponent<GameManager>();
         UIManager uiManager = managers.AddComponent<UIManager>();
@@ -517,21 +511,16 @@ public static class Scenes
         gameManager.joystick = hud.joystick;
         gameManager.countdownText = hud.countdown;
         gameManager.playerNameInputField = nickname;
-        gameManager.scoreNameList = new List<Text>();
-        gameManager.scoreList = new List<Text>();
 
         FillUIManager(uiManager);
         uiManager.mainMenu = mainMenu;
         uiManager.inGameMenu = hud.menu;
-        uiManager.endGameMenu = endMenu;
         uiManager.lockedImages = locked.root;
         uiManager.removeAdsButton = removeAdsButton;
         uiManager.stunImage = hud.stunImage;
         uiManager.killCountText = hud.killCount;
         uiManager.hitText = hud.hitText;
         uiManager.breakStunText = hud.breakStunText;
-        uiManager.MultiplierText = multiplierText;
-        uiManager.continueButtonText = continueText;
         uiManager.vibrationImage = vibrationImage;
         uiManager.dancesMenu = dancesMenu;
 
@@ -540,11 +529,8 @@ public static class Scenes
         SetLockedImages(characterManager, locked);
 
         new GameObject("DataManager").AddComponent<DataManager>();
+        return gameManager;
     }
-
-    #endregion
-
-    #region Shared parts
 
     static CameraManager BuildCamera(bool inGame)
     {

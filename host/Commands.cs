@@ -132,6 +132,13 @@ public static class Commands
             return "cannot call " + type.Name + "." + methodName + ": " + problem;
         }
 
+        // Like Unity's Button, a method that buttons call is pressed only through one that is shown and interactable.
+        List<GameObject> buttons = Scenes.ButtonTargets.Keys.Where(b => b != null && Tokens(Scenes.ButtonTargets[b])[0] == type.Name + "." + method.Name).ToList();
+        if (buttons.Count > 0 && !buttons.Any(b => b.activeInHierarchy && b.GetComponent<Button>().enabled && b.GetComponent<Button>().interactable))
+        {
+            return "not clicked: every button that calls " + type.Name + "." + method.Name + (buttons.Any(b => b.activeInHierarchy) ? " is not interactable" : " is hidden");
+        }
+
         Component component = null;
         string note = "";
         if (!method.IsStatic)
@@ -423,7 +430,7 @@ public static class Commands
                     }
                 }
                 string target = Scenes.ButtonTargets.TryGetValue(go, out string t) ? t : "?";
-                string state = button.interactable ? "" : " (not interactable)";
+                string state = button.enabled && button.interactable ? "" : " (not interactable)";
                 Image image = go.GetComponent<Image>();
                 if (image != null && image.color.a == 0)
                 {
@@ -737,15 +744,16 @@ public static class Commands
             {
                 flags.Add(state.currentState.name);
             }
+            Texture worn = c.transform.GetChild(1).GetComponent<SkinnedMeshRenderer>().material.mainTexture;
             s.Append("  ").Append(c.gameObject.name).Append(c.GetComponent<PlayerController>() != null ? " (you)" : "")
-                .Append(" at ").Append(V2(c.transform.position)).Append(" kills ").Append(c.KillCount)
+                .Append(worn != null ? " in " + worn.name : "").Append(" at ").Append(V2(c.transform.position)).Append(" kills ").Append(c.KillCount)
                 .Append(flags.Count > 0 ? ": " + string.Join(", ", flags) : "").AppendLine();
         }
 
         Ball ball = Ball.ball;
         if (ball != null && ball.gameObject.activeInHierarchy)
         {
-            s.Append("  ball at ").Append(V(ball.transform.position)).Append(": ");
+            s.Append("  ball ").Append(ball.GetComponent<MeshRenderer>().material.name).Append(" at ").Append(V(ball.transform.position)).Append(": ");
             GameObject owner = ball.GetCurrentOwner();
             if (ball.isPickedUp)
             {

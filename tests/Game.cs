@@ -17,6 +17,13 @@ public static class Game
         Restart(scene);
     }
 
+    // A first start, past the daily reward to the main menu, as a player gets there.
+    public static void FirstStartInMenu()
+    {
+        FirstStart();
+        Do("click DailyRewardManager.Claim");
+    }
+
     // A later start on the same PlayerPrefs file, with the statics of a new process.
     public static void Restart(int scene = 1)
     {

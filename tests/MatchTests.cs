@@ -8,8 +8,8 @@ public class MatchTests
     [Fact]
     public void AMatchWithAnIdlePlayerEndsWithOneStandingAndTheEndMenu()
     {
-        Game.FirstStart();
-        Game.Do("click DailyRewardManager.Claim", "click GameManager.StartGame", "wait 4");
+        Game.FirstStartInMenu();
+        Game.Do("click GameManager.StartGame", "wait 4");
         Assert.Equal(5, GameManager.characterList.Count);
         Assert.Equal(1, GameManager.lastPlayArena);
         Game.Do("wait 240");
@@ -23,9 +23,9 @@ public class MatchTests
     [Fact]
     public void AfterALossTheEndMenuShowsThePlaceAndContinueBanksTheGold()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         PlayerPrefs.SetInt("Exp", 9);
-        Game.Do("click DailyRewardManager.Claim", "click GameManager.StartGame", "wait 240");
+        Game.Do("click GameManager.StartGame", "wait 240");
         Assert.False(GameManager.gameManager.player);
         Assert.Equal(2, PlayerPrefs.GetInt("Level"));
         Assert.True(CharacterManager.characterManager.CharacterUnlocked(10));
@@ -60,8 +60,7 @@ public class MatchTests
     [Fact]
     public void APlayerWhoHitsTwiceKnocksOutWinsDancesAndGetsTheRewardedMultiplier()
     {
-        Game.FirstStart();
-        Game.Do("click DailyRewardManager.Claim");
+        Game.FirstStartInMenu();
         DanceManager.danceManager.chosenDance = 4;
         SkinManager.skinManager.skins[0].skins[1].skinUnlockNeededAmount = 1;
         Game.StartMatch();
@@ -87,7 +86,7 @@ public class MatchTests
     [Fact]
     public void AHitStunsASecondKnocksOutAndTheThrowerIsNeverHit()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         Game.StartMatch();
         BaseController me = Game.Me;
         Game.Do("tap");
@@ -112,7 +111,7 @@ public class MatchTests
     [Fact]
     public void ABallThrownOutOfTheArenaBouncesBackIn()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         Game.StartMatch();
         BaseController me = Game.Me;
         Game.PickUpBall(me);
@@ -127,7 +126,7 @@ public class MatchTests
     [Fact]
     public void TapsBreakTheStunOfAStunnedPlayer()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         Game.StartMatch();
         BaseController me = Game.Me;
         BaseController thrower = Game.Nearest(me).GetComponent<BaseController>();

@@ -16,7 +16,7 @@ public class MenuTests
         }
         Assert.Equal(RLBannerPosition.TOP, RLAdvertisementManager.Instance.banner);
 
-        Game.Do("click DailyRewardManager.Claim", "key Q", "type Ann", "click UIManager.VibrationButton", "click AudioManager.ToggleVolume", "click GameManager.StartGame");
+        Game.Do("click DailyRewardManager.Claim", "key Q", "type Ann", "click UIManager.SettingsButton", "click UIManager.VibrationButton", "click AudioManager.ToggleVolume", "click GameManager.StartGame");
         int gold = GoldManager.goldManager.goldAmount;
         Game.Restart();
 
@@ -57,7 +57,7 @@ public class MenuTests
     [Fact]
     public void SettingsToggleVibrationAndSoundAndRateUsOpensTheStorePage()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         Game.Do("click UIManager.SettingsButton", "click UIManager.VibrationButton");
         Assert.Equal(0, PlayerPrefs.GetInt("Vibration"));
         Game.Do("click UIManager.VibrationButton");
@@ -82,7 +82,7 @@ public class MenuTests
     [Fact]
     public void RemoveAdsChangesNothingUnpaidAndRemovesAdsForGoodOnceBought()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         Game.Do("click UIManager.RemoveAdsButton", "click UIManager.RestoreIAP");
         Assert.False(GameManager.removeAds);
         Assert.True(Game.Active(UIManager.uiManager.removeAdsButton));

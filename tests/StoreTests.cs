@@ -8,10 +8,13 @@ public class StoreTests
 {
     static CharacterManager Characters => CharacterManager.characterManager;
 
+    // The skin the player wears in the match.
+    static Texture Worn() => Game.Me.transform.GetChild(1).GetComponent<SkinnedMeshRenderer>().material.mainTexture;
+
     [Fact]
     public void CharacterUnlocksWithGoldOnlyWhenTheGoldIsThere()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         Character locked = Game.Browse(c => !c.unlocked && c.unlockType == UnlockType.byGold);
         Assert.True(Game.Active(Characters.lockedGoldImage.gameObject));
         Assert.Equal(locked.goldCost.ToString(), Characters.goldAmountText.text);
@@ -19,7 +22,7 @@ public class StoreTests
         Game.Do("click CharacterManager.UnlockButton");
         Assert.False(locked.unlocked);
 
-        Game.Do("key Q");
+        Game.Do("key Q", "click CharacterManager.NextCharacter", "click CharacterManager.PreviousCharacter");
         int gold = GoldManager.goldManager.goldAmount;
         Game.Do("click CharacterManager.UnlockButton", "wait 0.1");
         Assert.True(Characters.CharacterUnlocked(locked.id));
@@ -33,7 +36,7 @@ public class StoreTests
     [Fact]
     public void CharacterUnlocksAfterItsRewardedAdsAndALockedOneCanBeTried()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         Character byAds = Game.Browse(c => !c.unlocked && c.unlockType == UnlockType.byAds);
         int cost = byAds.rewardedCost;
         Game.Do("ads skipped", "click CharacterManager.UnlockButton", "ads finished");
@@ -58,7 +61,7 @@ public class StoreTests
     [Fact]
     public void SkinsShowTheirProgressUnlockWithGoldAndCanBeTried()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         Game.Do("click UIManager.TurnStoreMenuOn");
         int id = Characters.currentCharacter.id;
         var skins = SkinManager.skinManager.skins[id].skins;
@@ -73,18 +76,20 @@ public class StoreTests
 
         int other = skins.FindIndex(s => !s.unlocked);
         Game.Do("click SkinManager.ChooseSkin " + other, "click SkinManager.TrySkinWithRewarded", "wait 4");
-        Assert.Same(skins[other].texture, Characters.lastPlayableCharacter.texture);
-        Assert.True(Game.Active(UIManager.uiManager.inGameMenu));
+        Assert.Same(skins[other].texture, Worn());
 
         Game.Restart();
-        Assert.True(SkinManager.skinManager.skins[id].skins[byStat].unlocked);
-        Assert.False(SkinManager.skinManager.skins[id].skins[other].unlocked);
+        skins = SkinManager.skinManager.skins[id].skins;
+        Assert.True(skins[byStat].unlocked);
+        Assert.False(skins[other].unlocked);
+        Game.Do("click GameManager.StartGame", "wait 4");
+        Assert.Same(skins[byStat].texture, Worn());
     }
 
     [Fact]
     public void BallsAreChosenUnlockedWithGoldOrAnAdAndTried()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         Game.Do("click UIManager.TurnStoreMenuOn", "click UIManager.OpenBallsMenu");
         var balls = BallManager.ballManager.balls;
         int byGold = balls.FindIndex(b => !b.unlocked && b.unlockType == UnlockType.byGold);
@@ -92,7 +97,7 @@ public class StoreTests
         Assert.True(Game.Active(BallManager.ballManager.lockedGoldImage.gameObject));
         Game.Do("click BallManager.UnlockBallWithGold");
         Assert.False(balls[byGold].unlocked);
-        Game.Do("key Q", "click BallManager.UnlockBallWithGold");
+        Game.Do("key Q", "click BallManager.ChooseBall " + byGold, "click BallManager.UnlockBallWithGold");
         Assert.True(balls[byGold].unlocked);
         Assert.Equal(byGold, BallManager.ballManager.chosenBall);
         Assert.Same(balls[byGold].material, Ball.ball.GetComponent<MeshRenderer>().material);
@@ -101,24 +106,28 @@ public class StoreTests
         Game.Do("click BallManager.ChooseBall " + byAds, "click BallManager.UnlockBallWithRewarded");
         Assert.True(balls[byAds].unlocked);
 
-        Game.Do("click BallManager.ChooseBall 0", "click BallManager.TryBall 0", "wait 4");
+        int tried = balls.FindLastIndex(b => !b.unlocked);
+        Game.Do("click BallManager.ChooseBall " + tried, "click BallManager.TryBall 0", "wait 4");
         Assert.True(Game.Active(UIManager.uiManager.inGameMenu));
+        Assert.Same(balls[tried].material, Ball.ball.GetComponent<MeshRenderer>().material);
         Game.Restart();
-        Assert.True(BallManager.ballManager.balls[byAds].unlocked);
-        Assert.Equal(0, BallManager.ballManager.chosenBall);
+        balls = BallManager.ballManager.balls;
+        Assert.False(balls[tried].unlocked);
+        Assert.Equal(byAds, BallManager.ballManager.chosenBall);
+        Assert.Same(balls[byAds].material, Ball.ball.GetComponent<MeshRenderer>().material);
     }
 
     [Fact]
     public void DancesPreviewUnlockWithGoldOrAnAdAndAreKept()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         Game.Do("click UIManager.TurnStoreMenuOn", "click UIManager.OpenDancesMenu");
         var dances = DanceManager.danceManager.dances;
         int byGold = dances.First(d => !d.unlocked && d.unlockType == UnlockType.byGold).id;
-        Game.Do("click DanceManager.ChooseDance " + byGold);
+        Game.Do("key Q", "click DanceManager.ChooseDance " + byGold);
         Assert.Equal("win" + byGold, Characters.previewCharacter.GetComponent<Animator>().lastTrigger);
         Assert.True(Game.Active(DanceManager.danceManager.lockedGoldImage.gameObject));
-        Game.Do("key Q", "click DanceManager.UnlockDanceWithGold");
+        Game.Do("click DanceManager.UnlockDanceWithGold");
         Assert.True(dances[byGold - 1].unlocked);
         Assert.Equal(byGold, DanceManager.danceManager.chosenDance);
 
@@ -134,7 +143,7 @@ public class StoreTests
     [Fact]
     public void NewItemMarksAreSetByUnlocksKeptAndClearedWhenTheTabIsSeen()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         StoreManager store = StoreManager.storeManager;
         Assert.False(Game.Active(store.storeButtonExclamationMark));
         LevelManager.levelManager.GainExp(100000);
@@ -156,12 +165,13 @@ public class StoreTests
     [Fact]
     public void SavedCharactersLoadUnlockedOnesFirstAndKeepTheirAdProgress()
     {
-        Game.FirstStart();
+        Game.FirstStartInMenu();
         Assert.Equal(2, PlayerPrefs.GetInt("DataInitialization"));
         Assert.Equal(Enumerable.Range(0, 21), Characters.characterList.Select(c => c.id));
 
+        Game.Do("key Q");
         Game.Browse(c => c.id == 5);
-        Game.Do("key Q", "click CharacterManager.UnlockButton", "wait 0.1");
+        Game.Do("click CharacterManager.UnlockButton", "wait 0.1");
         Assert.Equal(new[] { 0, 5, 1, 2 }, Characters.characterList.Take(4).Select(c => c.id));
 
         Character byAds = Game.Browse(c => c.unlockType == UnlockType.byAds);

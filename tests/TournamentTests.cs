@@ -7,13 +7,14 @@ public class TournamentTests
     [Fact]
     public void ALossTakesTheTicketWhichGoldOrAnAdBuysBackAndARematchReplaysTheStep()
     {
-        Game.FirstStart();
-        Game.Do("click DailyRewardManager.Claim", "click UIManager.OpenTournamentPanel");
+        Game.FirstStartInMenu();
+        Game.Do("click UIManager.OpenTournamentPanel");
         TournamentManager tournament = TournamentManager.tournamentManager;
         Assert.True(Game.Active(UIManager.uiManager.tournamentPanel));
         Assert.True(Game.Active(tournament.startButton));
 
         TournamentManager.stepCount = 2;
+        TournamentManager.dayGameCount = 2;
         Game.Do("click GameManager.TournamentStartGame", "wait 240");
         Assert.False(TournamentManager.ticket);
         Assert.Equal(0, TournamentManager.stepCount);
@@ -29,18 +30,25 @@ public class TournamentTests
         tournament = TournamentManager.tournamentManager;
         Assert.True(Game.Active(UIManager.uiManager.tournamentPanel));
         Assert.True(Game.Active(tournament.goldTickedButton));
-        int price = TournamentManager.dayGameCount * tournament.tickedGold;
-        Game.Do("key Q");
         int gold = GoldManager.goldManager.goldAmount;
+        Assert.True(TournamentManager.dayGameCount * tournament.tickedGold > gold);
         Game.Do("click TournamentManager.BuyTicketGold");
-        Assert.True(TournamentManager.ticket);
-        Assert.Equal(gold - price, GoldManager.goldManager.goldAmount);
-        Assert.True(Game.Active(tournament.startButton));
-
-        TournamentManager.ticket = false;
+        Assert.False(TournamentManager.ticket);
+        Assert.Equal(gold, GoldManager.goldManager.goldAmount);
         Game.Do("click TournamentManager.BuyTicketAds");
         Assert.True(TournamentManager.ticket);
         Assert.Equal(1, TournamentManager.watchAddCount);
+
+        Game.Do("key Q");
+        PlayerPrefs.SetInt("ticket", 0);
+        Game.Restart();
+        tournament = TournamentManager.tournamentManager;
+        int price = TournamentManager.dayGameCount * tournament.tickedGold;
+        gold = GoldManager.goldManager.goldAmount;
+        Game.Do("click UIManager.OpenTournamentPanel", "click TournamentManager.BuyTicketGold");
+        Assert.True(TournamentManager.ticket);
+        Assert.Equal(gold - price, GoldManager.goldManager.goldAmount);
+        Assert.True(Game.Active(tournament.startButton));
 
         PlayerPrefs.SetString("TimeToday", "yesterday");
         PlayerPrefs.SetInt("stepCount", 3);
@@ -53,10 +61,10 @@ public class TournamentTests
     [Fact]
     public void AWinAtTheLastStepIsHarderAndItsClaimPaysAndUnlocksTheTournamentCharacter()
     {
-        Game.FirstStart();
-        Game.Do("click DailyRewardManager.Claim");
+        Game.FirstStartInMenu();
         TournamentManager.stepCount = 4;
         float chance = GameManager.gameManager.aimAssistanceChance;
+        Game.Do("click UIManager.OpenTournamentPanel");
         Game.StartMatch("click GameManager.TournamentStartGame");
         Assert.Equal(chance + 40, GameManager.gameManager.aimAssistanceChance);
         Game.PlayToWin();
@@ -79,8 +87,7 @@ public class TournamentTests
     [Fact]
     public void AWinThatMeetsTheSecretRuleOffersTheSecretCharacterForAnAd()
     {
-        Game.FirstStart();
-        Game.Do("click DailyRewardManager.Claim");
+        Game.FirstStartInMenu();
         StatsManager.statsManager.playerStats.gamesWon = 1;
         Game.StartMatch();
         Game.PlayToWin();

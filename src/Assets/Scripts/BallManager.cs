@@ -248,7 +248,7 @@ public class BallManager : MonoBehaviour
 
     public void TryBall(int ballIndex)
     {
-        ActivateBall(chosenBall);
+        ActivateBall(buyingBall);
         TurnBallUnlockMenuOff();
         UIManager.uiManager.TurnStoreMenuOffInstantly();
         GameManager.gameManager.StartGame();

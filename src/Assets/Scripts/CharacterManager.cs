@@ -141,7 +141,7 @@ public class CharacterManager : MonoBehaviour
     public void SetPlayerCharacter(GameObject characterGameObject, Character character)
     {
         characterGameObject.transform.GetChild(1).gameObject.GetComponent<SkinnedMeshRenderer>().sharedMesh = character.mesh;
-        characterGameObject.transform.GetChild(1).gameObject.GetComponent<SkinnedMeshRenderer>().material.mainTexture = SkinManager.skinManager.skins[character.id].skins[SkinManager.skinManager.chosenSkins[character.id]].texture;
+        characterGameObject.transform.GetChild(1).gameObject.GetComponent<SkinnedMeshRenderer>().material.mainTexture = character.texture;
     }
 
     public void SetAICharacter(GameObject characterGameObject, Character character)

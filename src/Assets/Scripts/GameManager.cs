@@ -493,6 +493,10 @@ public class GameManager : MonoBehaviour
     }
     IEnumerator StartGameCoroutine()
     {
+        // The player wears the chosen skin; SkinManager.TrySkin puts the tried one on after this runs.
+        Character character = CharacterManager.characterManager.lastPlayableCharacter;
+        character.texture = SkinManager.skinManager.skins[character.id].skins[SkinManager.skinManager.chosenSkins[character.id]].texture;
+
         PlayerPrefs.SetString("Nickname", playerNameInputField.text);
 
         CharacterManager.characterManager.previewCharacter.SetActive(false);

@@ -201,11 +201,11 @@ public class SkinManager : MonoBehaviour
 
     public void TrySkin()
     {
-        ActivateSkin();
         TurnSkinUnlockMenuOff();
         UIManager.uiManager.TurnStoreMenuOffInstantly();
 
         GameManager.gameManager.StartGame();
+        ActivateSkin();
     }
 
     #region Save Load

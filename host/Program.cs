@@ -1,5 +1,5 @@
 // The start program: builds the scenes, runs the frame loop and reads the typed commands from standard input.
-// Usage: dotnet run --project host [-- tutorial] [--prefs <file>] [--log] [--seed <n>]
+// Usage: dotnet run --project host [-- tutorial] [--prefs <file>] [--log] [--seed <n>] [--development]
 using System;
 using System.IO;
 using UnityEngine;
@@ -31,6 +31,9 @@ public static class Program
                 case "--log":
                     log = true;
                     break;
+                case "--development":
+                    Debug.isDebugBuild = true;
+                    break;
                 case "--seed":
                     if (i + 1 >= args.Length || !int.TryParse(args[i + 1], out int n))
                     {
@@ -41,7 +44,7 @@ public static class Program
                     i++;
                     break;
                 default:
-                    Console.Error.WriteLine("usage: Host [tutorial] [--prefs <file>] [--log] [--seed <n>]");
+                    Console.Error.WriteLine("usage: Host [tutorial] [--prefs <file>] [--log] [--seed <n>] [--development]");
                     return 2;
             }
         }

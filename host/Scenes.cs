@@ -584,6 +584,7 @@ public static class Scenes
         go.transform.position = new Vector3(0, 0.3f, 0);
         SphereCollider sphere = go.AddComponent<SphereCollider>();
         sphere.radius = 0.75f;
+        sphere.isTrigger = true;
         go.AddComponent<MeshFilter>().mesh = Resources.Load<Mesh>("Balls/Ball0");
         go.AddComponent<MeshRenderer>().material = Resources.Load<Material>("Balls/Ball0");
         for (int i = 0; i < BallCount; i++)
@@ -640,6 +641,7 @@ public static class Scenes
         capsule.radius = 0.5f;
         capsule.height = 2f;
         capsule.center = new Vector3(0, 1, 0);
+        capsule.isTrigger = true;
         go.AddComponent<NavMeshAgent>();
 
         GameObject stun = new GameObject("StunEffect");

@@ -8,7 +8,7 @@ public class AdsTests
     public void RewardedResultsAreRoutedPerSourceAndInterstitialsArePaced()
     {
         Game.FirstStartInMenu();
-        Game.Do("click UIManager.TurnStoreMenuOn", "click UIManager.OpenBallsMenu", "click BallManager.ChooseBall 3");
+        Game.Do("click UIManager.TurnStoreMenuOn", "wait 0.1", "click UIManager.OpenBallsMenu", "click BallManager.ChooseBall 3");
         Game.Do("ads none", "click BallManager.UnlockBallWithRewarded");
         Assert.Equal(0, RLAdvertisementManager.Instance.rewardedShown);
         Assert.False(BallManager.ballManager.balls[3].unlocked);

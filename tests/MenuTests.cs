@@ -16,6 +16,7 @@ public class MenuTests
         }
         Assert.Equal(RLBannerPosition.TOP, RLAdvertisementManager.Instance.banner);
 
+        Debug.isDebugBuild = true;
         Game.Do("click DailyRewardManager.Claim", "key Q", "type Ann", "click UIManager.SettingsButton", "click UIManager.VibrationButton", "click AudioManager.ToggleVolume", "click GameManager.StartGame");
         int gold = GoldManager.goldManager.goldAmount;
         Game.Restart();
@@ -110,10 +111,15 @@ public class MenuTests
     }
 
     [Fact]
-    public void DebugKeysGiveGoldAndTheTournamentRewardAndTheFlagUnlocksEverything()
+    public void DebugKeysGiveGoldAndTheTournamentRewardOnlyInADevelopmentBuildAndTheFlagUnlocksEverything()
     {
         Game.FirstStart();
         int gold = GoldManager.goldManager.goldAmount;
+        Game.Do("key Q", "key N", "wait 0.1");
+        Assert.Equal(gold, GoldManager.goldManager.goldAmount);
+        Assert.False(TournamentManager.reward);
+
+        Debug.isDebugBuild = true;
         Game.Do("key Q");
         Assert.Equal(gold + 5000, GoldManager.goldManager.goldAmount);
 

@@ -22,6 +22,7 @@ public class StoreTests
         Game.Do("click CharacterManager.UnlockButton");
         Assert.False(locked.unlocked);
 
+        Debug.isDebugBuild = true;
         Game.Do("key Q", "click CharacterManager.NextCharacter", "click CharacterManager.PreviousCharacter");
         int gold = GoldManager.goldManager.goldAmount;
         Game.Do("click CharacterManager.UnlockButton", "wait 0.1");
@@ -62,7 +63,7 @@ public class StoreTests
     public void SkinsShowTheirProgressUnlockWithGoldAndCanBeTried()
     {
         Game.FirstStartInMenu();
-        Game.Do("click UIManager.TurnStoreMenuOn");
+        Game.Do("click UIManager.TurnStoreMenuOn", "wait 0.1");
         int id = Characters.currentCharacter.id;
         var skins = SkinManager.skinManager.skins[id].skins;
         int byStat = skins.FindIndex(s => !s.unlocked && s.skinUnlockType == SkinManager.SkinUnlockType.cGamesPlayed);
@@ -70,6 +71,7 @@ public class StoreTests
         Assert.True(Game.Active(SkinManager.skinManager.skinUnlockMenuBackground));
         Assert.Equal("0/" + skins[byStat].skinUnlockNeededAmount, SkinManager.skinManager.statProgressText.text);
 
+        Debug.isDebugBuild = true;
         Game.Do("key Q", "click SkinManager.UnlockSkinWithGold");
         Assert.True(skins[byStat].unlocked);
         Assert.Equal(byStat, SkinManager.skinManager.chosenSkins[id]);
@@ -90,13 +92,14 @@ public class StoreTests
     public void BallsAreChosenUnlockedWithGoldOrAnAdAndTried()
     {
         Game.FirstStartInMenu();
-        Game.Do("click UIManager.TurnStoreMenuOn", "click UIManager.OpenBallsMenu");
+        Game.Do("click UIManager.TurnStoreMenuOn", "wait 0.1", "click UIManager.OpenBallsMenu");
         var balls = BallManager.ballManager.balls;
         int byGold = balls.FindIndex(b => !b.unlocked && b.unlockType == UnlockType.byGold);
         Game.Do("click BallManager.ChooseBall " + byGold);
         Assert.True(Game.Active(BallManager.ballManager.lockedGoldImage.gameObject));
         Game.Do("click BallManager.UnlockBallWithGold");
         Assert.False(balls[byGold].unlocked);
+        Debug.isDebugBuild = true;
         Game.Do("key Q", "click BallManager.ChooseBall " + byGold, "click BallManager.UnlockBallWithGold");
         Assert.True(balls[byGold].unlocked);
         Assert.Equal(byGold, BallManager.ballManager.chosenBall);
@@ -121,9 +124,10 @@ public class StoreTests
     public void DancesPreviewUnlockWithGoldOrAnAdAndAreKept()
     {
         Game.FirstStartInMenu();
-        Game.Do("click UIManager.TurnStoreMenuOn", "click UIManager.OpenDancesMenu");
+        Game.Do("click UIManager.TurnStoreMenuOn", "wait 0.1", "click UIManager.OpenDancesMenu");
         var dances = DanceManager.danceManager.dances;
         int byGold = dances.First(d => !d.unlocked && d.unlockType == UnlockType.byGold).id;
+        Debug.isDebugBuild = true;
         Game.Do("key Q", "click DanceManager.ChooseDance " + byGold);
         Assert.Equal("win" + byGold, Characters.previewCharacter.GetComponent<Animator>().lastTrigger);
         Assert.True(Game.Active(DanceManager.danceManager.lockedGoldImage.gameObject));
@@ -154,7 +158,7 @@ public class StoreTests
         store = StoreManager.storeManager;
         Assert.True(Game.Active(store.ballsButtonExclamationMark));
         Assert.Contains(store.ballPanelExclamationMarks, Game.Active);
-        Game.Do("click UIManager.TurnStoreMenuOn", "click UIManager.OpenBallsMenu", "click UIManager.OpenDancesMenu", "click UIManager.OpenCosmeticsMenu", "click UIManager.TurnStoreMenuOff");
+        Game.Do("click UIManager.TurnStoreMenuOn", "wait 0.1", "click UIManager.OpenBallsMenu", "click UIManager.OpenDancesMenu", "click UIManager.OpenCosmeticsMenu", "click UIManager.TurnStoreMenuOff");
         Assert.False(Game.Active(store.storeButtonExclamationMark));
 
         Game.Restart();
@@ -169,6 +173,7 @@ public class StoreTests
         Assert.Equal(2, PlayerPrefs.GetInt("DataInitialization"));
         Assert.Equal(Enumerable.Range(0, 21), Characters.characterList.Select(c => c.id));
 
+        Debug.isDebugBuild = true;
         Game.Do("key Q");
         Game.Browse(c => c.id == 5);
         Game.Do("click CharacterManager.UnlockButton", "wait 0.1");

@@ -39,6 +39,7 @@ public class TournamentTests
         Assert.True(TournamentManager.ticket);
         Assert.Equal(1, TournamentManager.watchAddCount);
 
+        Debug.isDebugBuild = true;
         Game.Do("key Q");
         PlayerPrefs.SetInt("ticket", 0);
         Game.Restart();

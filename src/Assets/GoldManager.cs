@@ -25,7 +25,7 @@ public class GoldManager : MonoBehaviour
 
     private void Update()
     {
-        if(Input.GetKeyDown(KeyCode.Q))
+        if(Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Q))
         {
             EarnGold(5000);
         }

@@ -134,6 +134,7 @@ namespace UnityEngine
             Input.NextFrame();
             pendingScene = -1;
             ActiveScene = -1;
+            Debug.isDebugBuild = false;
             frame = 0;
             now = 0;
             AudioListener.volume = 1;

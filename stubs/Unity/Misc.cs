@@ -80,6 +80,9 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Log(message is null ? "Null" : message.ToString());
+
+        // A development build: the host's --development; a release build unless set.
+        public static bool isDebugBuild { get; set; }
     }
 
     public static class Resources

@@ -1,4 +1,4 @@
-// Stand-in for Unity physics: sphere/capsule colliders scaled by their transform, trigger enters, OverlapSphere, layers.
+// Stand-in for Unity physics: sphere/capsule colliders scaled by their transform, trigger enters (one of the two a trigger), OverlapSphere, layers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +8,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
+        public bool isTrigger;
 
         // Nearest point of the collider's volume to p (p itself when inside).
         public virtual Vector3 ClosestPoint(Vector3 p) => transform.position;
@@ -79,7 +80,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < live.Length; j++)
                 {
                     Collider a = live[i], b = live[j];
-                    if (ReferenceEquals(a.transform.root, b.transform.root) || !Overlap(a, b)) continue;
+                    if (ReferenceEquals(a.transform.root, b.transform.root) || !(a.isTrigger || b.isTrigger) || !Overlap(a, b)) continue;
                     now.Add((a.id, b.id));
                     if (!touching.Contains((a.id, b.id))) fresh.Add((a, b));
                 }

@@ -150,7 +150,7 @@ public class BaseController : MonoBehaviour
             _speed = GameManager.gameManager.playerSpeed;
         }
 
-        if (carryingBall)
+        if (carryingBall && _speed == GameManager.gameManager.playerSpeed)
         {
             _speed = _speed / 2;
         }

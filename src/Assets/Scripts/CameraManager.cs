@@ -138,14 +138,14 @@ public class CameraManager : MonoBehaviour
     {
         if (visible.IsVisibleFrom(GetComponent<Camera>()))
         {
-            while (visible.IsVisibleFrom(GetComponent<Camera>()))
+            while (visible.IsVisibleFrom(GetComponent<Camera>()) && GetComponent<Camera>().fieldOfView > 0.1f)
             {
                 GetComponent<Camera>().fieldOfView -= 0.1f;
             }
         }
         else
         {
-            while (!visible.IsVisibleFrom(GetComponent<Camera>()))
+            while (!visible.IsVisibleFrom(GetComponent<Camera>()) && GetComponent<Camera>().fieldOfView < 179)
             {
                 GetComponent<Camera>().fieldOfView += 0.1f;
             }

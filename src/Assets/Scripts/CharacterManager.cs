@@ -175,7 +175,7 @@ public class CharacterManager : MonoBehaviour
                     lockedGoldImage.transform.GetChild(3).gameObject.SetActive(isCharacterTaken);
                     lockedGoldImage.transform.GetChild(2).gameObject.SetActive(!isCharacterTaken);
                     lockedGoldImage.transform.GetChild(1).gameObject.SetActive(!isCharacterTaken);
-                    goldAmountText.transform.parent.GetComponent<Button>().interactable = (currentCharacter.goldCost < GoldManager.goldManager.goldAmount);
+                    goldAmountText.transform.parent.GetComponent<Button>().interactable = (currentCharacter.goldCost <= GoldManager.goldManager.goldAmount);
                     break;
 
                 case UnlockType.byAds:
@@ -362,7 +362,7 @@ public class CharacterManager : MonoBehaviour
 
                 if (currentCharacter == character)
                 {
-                    lockedTournamentImage.gameObject.SetActive(false);
+                    lockedSecretImage.gameObject.SetActive(false);
                 }
 
                 DataManager.Save();

@@ -143,7 +143,7 @@ public class DanceManager : MonoBehaviour
 
                     lockedGoldImage.gameObject.SetActive(true);
                     goldAmountText.text = dances[index - 1].goldCost.ToString();
-                    goldAmountText.transform.parent.GetComponent<Button>().interactable = (dances[index - 1].goldCost < GoldManager.goldManager.goldAmount);
+                    goldAmountText.transform.parent.GetComponent<Button>().interactable = (dances[index - 1].goldCost <= GoldManager.goldManager.goldAmount);
                     break;
 
                 case CharacterManager.UnlockType.byAds:

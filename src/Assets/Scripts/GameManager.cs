@@ -200,7 +200,7 @@ public class GameManager : MonoBehaviour
         if (characterCount == 0)
             return;
 
-        float angle = 360 / characterCount;
+        float angle = 360f / characterCount;
         float firstPosSave = angle;
         List<float> angleList = new List<float>();
         Vector3 pos;
@@ -547,8 +547,8 @@ public class GameManager : MonoBehaviour
         var fSprite = NameManager.nameManager.flagSprite;
         var nString = NameManager.nameManager.nameString;
 
-        g.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = fSprite[Random.Range(0, fSprite.Count - 1)];
-        obje.name = nString[Random.Range(0, nString.Length - 1)];
+        g.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = fSprite[Random.Range(0, fSprite.Count)];
+        obje.name = nString[Random.Range(0, nString.Length)];
         g.transform.GetChild(1).GetComponent<TextMeshPro>().text = obje.name;
         g.transform.GetChild(0).gameObject.SetActive(isFlag);
     }

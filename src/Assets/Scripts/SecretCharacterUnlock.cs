@@ -129,6 +129,7 @@ public class SecretCharacterUnlock : MonoBehaviour
                 break;
         }
         SetNextSecretUnlocked();
+        StopAllCoroutines();
         UIManager.uiManager.TurnSecretCharacterUnlockMenuOff();
         GameManager.gameManager.mainCamera.GetComponent<CameraManager>().ChangeCameraPosition(4, GameManager.characterList[0]);
         rewardedButton.GetComponent<Image>().DOColor(Color.clear, 0f);
@@ -137,6 +138,7 @@ public class SecretCharacterUnlock : MonoBehaviour
 
     public void NoThanksButton()
     {
+        StopAllCoroutines();
         UIManager.uiManager.TurnSecretCharacterUnlockMenuOff();
         GameManager.gameManager.mainCamera.GetComponent<CameraManager>().ChangeCameraPosition(4, GameManager.characterList[0]);
         rewardedButton.GetComponent<Image>().DOColor(Color.clear, 0f);

@@ -276,6 +276,11 @@ public class SkinManager : MonoBehaviour
         {
             chosenSkins.Add(chosenSkinsData.chosenSkins[i]);
         }
+
+        while (chosenSkins.Count < skins.Count)
+        {
+            chosenSkins.Add(0);
+        }
     }
 
     public void LoadWithoutLosingData()
@@ -292,7 +297,7 @@ public class SkinManager : MonoBehaviour
         {
             for (int j = 0; j < skins[i].skins.Count; j++)
             {
-                if (i < skinProgressData.characterSkins.Count)
+                if (i < skinProgressData.characterSkins.Count && j < skinProgressData.characterSkins[i].skins.Count)
                 {
                     skins[i].skins[j].unlocked = skinProgressData.characterSkins[i].skins[j].unlocked;
 

@@ -28,6 +28,11 @@ public class SkinPanel : MonoBehaviour
     {
         int characterID = CharacterManager.characterManager.characterList[characterIndex].id;
 
+        for (int i = SkinManager.skinManager.skins[characterID].skins.Count; i < previewCharacters.Count; i++)
+        {
+            previewCharacters[i].transform.parent.gameObject.SetActive(false);
+        }
+
         for (int i = 0; i < SkinManager.skinManager.skins[characterID].skins.Count; i++)
         {
             previewCharacters[i].transform.parent.gameObject.SetActive(true);
@@ -73,7 +78,7 @@ public class SkinPanel : MonoBehaviour
             previewCharacters[i].transform.parent.GetComponent<MeshRenderer>().material.mainTexture = UIManager.uiManager.regularFrame;
         }
 
-        if (SkinManager.skinManager.skins[characterIndex].skins[skinIndex].unlocked == true)
+        if (SkinManager.skinManager.skins[characterID].skins[skinIndex].unlocked == true)
         {
             previewCharacters[skinIndex].transform.parent.GetComponent<MeshRenderer>().material.mainTexture = UIManager.uiManager.chosenFrame;
         }

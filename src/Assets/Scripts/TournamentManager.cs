@@ -137,7 +137,7 @@ public class TournamentManager : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.N))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.N))
         {
             reward = true;
             PlayerPrefs.SetInt("reward", reward ? 1 : 0);

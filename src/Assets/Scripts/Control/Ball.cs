@@ -55,6 +55,7 @@ public class Ball : MonoBehaviour
                 else
                 {
                     _bouncing = false;
+                    _speed = 0;
                 }
             }
 

@@ -85,6 +85,8 @@ public class UIManager : MonoBehaviour
     public List<string> hitStrings = new List<string>();
     public List<string> killStrings = new List<string>();
 
+    private Coroutine _resetHitText;
+
     public GameObject skinPanel;
     public GameObject ballPanel;
     public GameObject dancePanel;
@@ -202,12 +204,13 @@ public class UIManager : MonoBehaviour
             }
             else
             {
-                hitText.text = killStrings[Random.Range(0, hitStrings.Count - 2)];
+                hitText.text = killStrings[Random.Range(0, killStrings.Count - 2)];
             }        
         }
         
         
-        StartCoroutine(ResetHitText());
+        if (_resetHitText != null) StopCoroutine(_resetHitText);
+        _resetHitText = StartCoroutine(ResetHitText());
     }
 
     IEnumerator ResetHitText()
@@ -339,7 +342,7 @@ public class UIManager : MonoBehaviour
             soundButton.transform.GetChild(0).GetComponent<Image>().DOColor(new Color(1,1,1,0),0.3f);
             soundButton.GetComponent<Button>().enabled = false;
             
-            restoreIap.GetComponent<RectTransform>().DOMoveY(soundButton.GetComponent<RectTransform>().position.y + 3*y,0.4f);
+            restoreIap.GetComponent<RectTransform>().DOMoveY(restoreIap.GetComponent<RectTransform>().position.y + 3*y,0.4f);
             restoreIap.GetComponent<Image>().DOColor(new Color(1,1,1,0),0.3f);
             restoreIap.transform.GetChild(0).GetComponent<Image>().DOColor(new Color(1,1,1,0),0.3f);
             restoreIap.GetComponent<Button>().enabled = false;
@@ -356,7 +359,7 @@ public class UIManager : MonoBehaviour
             soundButton.transform.GetChild(0).GetComponent<Image>().DOColor(new Color(1,1,1,1),0.3f);
             soundButton.GetComponent<Button>().enabled = true;
             
-            restoreIap.GetComponent<RectTransform>().DOMoveY(soundButton.GetComponent<RectTransform>().position.y - 3*y,0.4f);
+            restoreIap.GetComponent<RectTransform>().DOMoveY(restoreIap.GetComponent<RectTransform>().position.y - 3*y,0.4f);
             restoreIap.GetComponent<Image>().DOColor(new Color(1,1,1,1),0.3f);
             restoreIap.transform.GetChild(0).GetComponent<Image>().DOColor(new Color(1,1,1,1),0.3f);
             restoreIap.GetComponent<Button>().enabled = true;

@@ -121,6 +121,33 @@ public class MatchTests
         Vector3 ball = Ball.ball.transform.position;
         Assert.True(GameManager.currentPlatformInfo.InArea(Ball.ball.gameObject, Vector3.zero), ball.ToString());
         Assert.True(Ball.ball.canBePickedUp);
+        Game.Do("wait 2");
+        Assert.Equal(ball, Ball.ball.transform.position);
+    }
+
+    [Fact]
+    public void ADodgeWhileCarryingTheBallCoversTheDodgeDistance()
+    {
+        Game.FirstStartInMenu();
+        Game.StartMatch();
+        BaseController me = Game.Me;
+        Game.PickUpBall(me);
+        Vector3 start = me.transform.position;
+        Vector3 inward = -start.normalized;
+        Game.Do(System.FormattableString.Invariant($"swipe {inward.x * 100} {inward.z * 100}"), "wait 0.5");
+        Assert.True(me.carryingBall);
+        Assert.InRange(Vector3.Distance(start, me.transform.position), 2f, 3.5f);
+    }
+
+    [Fact]
+    public void AnArenaEdgeOutOfEveryViewStillLetsTheMatchStart()
+    {
+        Game.FirstStartInMenu();
+        CameraManager cameraManager = GameManager.gameManager.mainCamera.GetComponent<CameraManager>();
+        cameraManager.visible.transform.position = cameraManager.gamePosition - Quaternion.Euler(cameraManager.gameRotation) * Vector3.forward * 10;
+        Assert.True(System.Threading.Tasks.Task.Run(() => Game.StartMatch()).Wait(20000));
+        Assert.Equal(179, cameraManager.GetComponent<Camera>().fieldOfView, 0.5f);
+        Assert.Equal(5, GameManager.characterList.Count);
     }
 
     [Fact]

@@ -32,6 +32,27 @@ public class MenuTests
     }
 
     [Fact]
+    public void SkinsSavedBeforeAnUpdateAddedSkinsAndCharactersStillLoad()
+    {
+        Game.FirstStartInMenu();
+        SkinProgressData saved = JsonUtility.FromJson<SkinProgressData>(PlayerPrefs.GetString("SkinData"));
+        saved.characterSkins.RemoveRange(2, saved.characterSkins.Count - 2);
+        saved.characterSkins[0].skins.RemoveAt(saved.characterSkins[0].skins.Count - 1);
+        saved.characterSkins[1].skins[2].unlocked = true;
+        PlayerPrefs.SetString("SkinData", JsonUtility.ToJson(saved));
+        PlayerPrefs.SetString("ChosenSkins", "{ \"chosenSkins\": [ 0, 2 ] }");
+        PlayerPrefs.SetInt("SkinInitialization", 1);
+        Game.Restart();
+        Assert.True(SkinManager.skinManager.skins[1].skins[2].unlocked);
+        Assert.Equal(2, SkinManager.skinManager.chosenSkins[1]);
+
+        Game.Restart();
+        Assert.Equal(2, PlayerPrefs.GetInt("SkinInitialization"));
+        Assert.Equal(SkinManager.skinManager.skins.Count, SkinManager.skinManager.chosenSkins.Count);
+        Assert.Equal(2, SkinManager.skinManager.chosenSkins[1]);
+    }
+
+    [Fact]
     public void DailyRewardOpensOnceADayAndDayFiveUnlocksCharacter20()
     {
         Game.FirstStart();

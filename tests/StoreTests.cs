@@ -92,6 +92,7 @@ public class StoreTests
     public void BallsAreChosenUnlockedWithGoldOrAnAdAndTried()
     {
         Game.FirstStartInMenu();
+        Assert.Equal("not clicked: every button that calls UIManager.OpenBallsMenu is hidden", Game.Do("click UIManager.OpenBallsMenu"));
         Game.Do("click UIManager.TurnStoreMenuOn", "wait 0.1", "click UIManager.OpenBallsMenu");
         var balls = BallManager.ballManager.balls;
         int byGold = balls.FindIndex(b => !b.unlocked && b.unlockType == UnlockType.byGold);
@@ -178,6 +179,9 @@ public class StoreTests
         Game.Browse(c => c.id == 5);
         Game.Do("click CharacterManager.UnlockButton", "wait 0.1");
         Assert.Equal(new[] { 0, 5, 1, 2 }, Characters.characterList.Take(4).Select(c => c.id));
+        Game.Do("click UIManager.TurnStoreMenuOn", "wait 0.1");
+        Assert.Same(UIManager.uiManager.chosenFrame, SkinPanel.skinPanel.previewCharacters[0].transform.parent.GetComponent<MeshRenderer>().material.mainTexture);
+        Game.Do("click UIManager.TurnStoreMenuOff", "wait 0.6");
 
         Character byAds = Game.Browse(c => c.unlockType == UnlockType.byAds);
         Game.Do("click CharacterManager.UnlockButton");

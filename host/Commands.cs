@@ -134,9 +134,10 @@ public static class Commands
 
         // Like Unity's Button, a method that buttons call is pressed only through one that is shown and interactable.
         List<GameObject> buttons = Scenes.ButtonTargets.Keys.Where(b => b != null && Tokens(Scenes.ButtonTargets[b])[0] == type.Name + "." + method.Name).ToList();
-        if (buttons.Count > 0 && !buttons.Any(b => b.activeInHierarchy && Visible(b) && b.GetComponent<Button>().interactable))
+        List<GameObject> shown = buttons.Where(b => b.activeInHierarchy && Visible(b)).ToList();
+        if (buttons.Count > 0 && !shown.Any(b => b.GetComponent<Button>().interactable))
         {
-            return "not clicked: every button that calls " + type.Name + "." + method.Name + (buttons.Any(b => b.activeInHierarchy && Visible(b)) ? " is not interactable" : " is hidden");
+            return "not clicked: every button that calls " + type.Name + "." + method.Name + (shown.Count > 0 ? " is not interactable" : " is hidden");
         }
 
         Component component = null;

@@ -112,7 +112,7 @@ public class AnalyticsManager : MonoBehaviour
     {
         GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, "Level");
     }
-    public static void LevelComplate()
+    public static void LevelComplete()
     {
         GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "Level");
 

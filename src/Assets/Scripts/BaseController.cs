@@ -248,7 +248,7 @@ public class BaseController : MonoBehaviour
                     PickBallUp();
                 }
             }
-            else if (!Ball.ball.canBePickedUp && !Ball.ball.CurrentOwenerIs(gameObject))
+            else if (!Ball.ball.canBePickedUp && !Ball.ball.CurrentOwnerIs(gameObject))
             {
                 Ball.ball.Bounce(transform.position);
                 GetHit();

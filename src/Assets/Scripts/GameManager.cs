@@ -217,7 +217,7 @@ public class GameManager : MonoBehaviour
         firstPosSave = angleList[Random.Range(0, angleList.Count - 1)];
         angleList.Remove(firstPosSave);
         pos = Melmenix.Extension.RotateDistanceCenter(currentPlatform.transform.position, new Vector3(0, 0, characterDistance), new Vector3(0, firstPosSave, 0));
-        StartCoroutine(PlayerCharacterCraete(pos));
+        StartCoroutine(PlayerCharacterCreate(pos));
 
         for (int i = 0; i < characterCount; i++)
         {
@@ -228,18 +228,18 @@ public class GameManager : MonoBehaviour
 
             if ((Random.Range(0,2) == 0 && bulletMan < firstMaxBallRun) || (bulletMan == 0 && i == characterCount - 1))
             {
-                StartCoroutine(AICharacterCraete(pos, true));
+                StartCoroutine(AICharacterCreate(pos, true));
                 bulletMan++;
             }
             else
             {
-                StartCoroutine(AICharacterCraete(pos));
+                StartCoroutine(AICharacterCreate(pos));
             }
         }
 
     }
 
-    public IEnumerator AICharacterCraete(Vector3 pos, bool ballRun = false)
+    public IEnumerator AICharacterCreate(Vector3 pos, bool ballRun = false)
     {
         yield return new WaitForSecondsRealtime(Random.Range(0.1f, 1f));
 
@@ -333,10 +333,10 @@ public class GameManager : MonoBehaviour
         playerRank = rank;
         gameTime = PlayerData.FinishTime();
         GameFinishAnalytics();
-        AnalyticsManager.LevelComplate();
+        AnalyticsManager.LevelComplete();
     }
 
-    public IEnumerator PlayerCharacterCraete(Vector3 pos)
+    public IEnumerator PlayerCharacterCreate(Vector3 pos)
     {
         yield return new WaitForSecondsRealtime(Random.Range(0.1f, 0.4f));
 

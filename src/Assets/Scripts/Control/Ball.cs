@@ -144,7 +144,7 @@ public class Ball : MonoBehaviour
         return _speed;
     }
 
-    public bool CurrentOwenerIs(GameObject player)
+    public bool CurrentOwnerIs(GameObject player)
     {
         if(_currentOwner != player) return false;
         return true;

@@ -176,23 +176,23 @@ public class GameManager : MonoBehaviour
     {
 
         int index = lastPlayArena;
-        GameObject currency = PrefabManager.prefabManager.sport;
+        GameObject arena = PrefabManager.prefabManager.sport;
 
         if (index == 0)
         {
-            currency = PrefabManager.prefabManager.sport;
+            arena = PrefabManager.prefabManager.sport;
         }
         else if (index == 1)
         {
-            currency = PrefabManager.prefabManager.beach;
+            arena = PrefabManager.prefabManager.beach;
         }
         else
         {
-            currency = PrefabManager.prefabManager.roof; 
+            arena = PrefabManager.prefabManager.roof; 
             lastPlayArena = -1;
         }
 
-        Instantiate(currency);
+        Instantiate(arena);
     }
 
     public void CharacterCreate()
@@ -201,11 +201,11 @@ public class GameManager : MonoBehaviour
             return;
 
         float angle = 360f / characterCount;
-        float firstPosSave = angle;
+        float positionAngle = angle;
         List<float> angleList = new List<float>();
         Vector3 pos;
 
-        int bulletMan = 0;
+        int ballRunnerCount = 0;
 
         for (int i = 0; i < characterCount; i++)
         {
@@ -214,22 +214,22 @@ public class GameManager : MonoBehaviour
 
         characterCount--;
 
-        firstPosSave = angleList[Random.Range(0, angleList.Count - 1)];
-        angleList.Remove(firstPosSave);
-        pos = Melmenix.Extension.RotateDistanceCenter(currentPlatform.transform.position, new Vector3(0, 0, characterDistance), new Vector3(0, firstPosSave, 0));
+        positionAngle = angleList[Random.Range(0, angleList.Count - 1)];
+        angleList.Remove(positionAngle);
+        pos = Melmenix.Extension.RotateDistanceCenter(currentPlatform.transform.position, new Vector3(0, 0, characterDistance), new Vector3(0, positionAngle, 0));
         StartCoroutine(PlayerCharacterCreate(pos));
 
         for (int i = 0; i < characterCount; i++)
         {
-            firstPosSave = angleList[Random.Range(0, angleList.Count - 1)];
-            angleList.Remove(firstPosSave);
-            pos = Melmenix.Extension.RotateDistanceCenter(currentPlatform.transform.position, new Vector3(0, 0, characterDistance), new Vector3(0, firstPosSave, 0));
-            firstPosSave += angle;
+            positionAngle = angleList[Random.Range(0, angleList.Count - 1)];
+            angleList.Remove(positionAngle);
+            pos = Melmenix.Extension.RotateDistanceCenter(currentPlatform.transform.position, new Vector3(0, 0, characterDistance), new Vector3(0, positionAngle, 0));
+            positionAngle += angle;
 
-            if ((Random.Range(0,2) == 0 && bulletMan < firstMaxBallRun) || (bulletMan == 0 && i == characterCount - 1))
+            if ((Random.Range(0,2) == 0 && ballRunnerCount < firstMaxBallRun) || (ballRunnerCount == 0 && i == characterCount - 1))
             {
                 StartCoroutine(AICharacterCreate(pos, true));
-                bulletMan++;
+                ballRunnerCount++;
             }
             else
             {
@@ -367,7 +367,7 @@ public class GameManager : MonoBehaviour
     {
         Transform temp;
         Transform returnTrans = trans;
-        float z = 1000f;
+        float nearestDistance = 1000f;
 
         for (int i = 0; i < characterList.Count; i++)
         {
@@ -386,9 +386,9 @@ public class GameManager : MonoBehaviour
                     changeAssist = (gameManager.playerAssist + 1 + changeAssist) / 5;
                 }
 
-                if (Vector3.Distance(temp.position, trans.position) + changeAssist < z)
+                if (Vector3.Distance(temp.position, trans.position) + changeAssist < nearestDistance)
                 {
-                    z = Vector3.Distance(temp.position, trans.position) + changeAssist;
+                    nearestDistance = Vector3.Distance(temp.position, trans.position) + changeAssist;
                     returnTrans = temp;
                 }
             }

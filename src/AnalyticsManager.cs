@@ -3,7 +3,6 @@ using UnityEngine;
 using GameAnalyticsSDK;
 using Facebook.Unity;
 using Firebase.Analytics;
-using Facebook.Unity;
 using com.adjust.sdk;
 
 public class AnalyticsManager : MonoBehaviour

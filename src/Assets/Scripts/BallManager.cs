@@ -273,8 +273,7 @@ public class BallManager : MonoBehaviour
     public void Load()
     {
         string json = PlayerPrefs.GetString("BallData");
-        BallProgressData ballProgressData = new BallProgressData();
-        ballProgressData = JsonUtility.FromJson<BallProgressData>(json);
+        BallProgressData ballProgressData = JsonUtility.FromJson<BallProgressData>(json);
         List<BallSaveData> ballSaves = ballProgressData.ballSaves;
         chosenBall = PlayerPrefs.GetInt("ChosenBall");
         ActivateBall(chosenBall);

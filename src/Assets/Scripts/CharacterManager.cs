@@ -457,7 +457,7 @@ public class CharacterManager : MonoBehaviour
     public void RewardedSuccessful()
     {
         tryCharacter.Add(listIndex);
-        TurnLockedImageOn(); ;
+        TurnLockedImageOn();
     }
 
     public void TryCharacter()

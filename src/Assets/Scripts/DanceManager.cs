@@ -114,8 +114,7 @@ public class DanceManager : MonoBehaviour
         dances.Clear();
 
         string saveStatus = PlayerPrefs.GetString("DanceData");
-        DanceProgressData danceProgressData = new DanceProgressData();
-        danceProgressData = JsonUtility.FromJson<DanceProgressData>(saveStatus);
+        DanceProgressData danceProgressData = JsonUtility.FromJson<DanceProgressData>(saveStatus);
         chosenDance = PlayerPrefs.GetInt("ChosenDance");
 
         foreach (Dance dance in danceProgressData.danceData)

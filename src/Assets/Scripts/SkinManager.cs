@@ -246,9 +246,7 @@ public class SkinManager : MonoBehaviour
 
         string jsonData = PlayerPrefs.GetString("SkinData");
 
-        SkinProgressData skinProgressData = new SkinProgressData();
-
-        skinProgressData = JsonUtility.FromJson<SkinProgressData>(jsonData);
+        SkinProgressData skinProgressData = JsonUtility.FromJson<SkinProgressData>(jsonData);
 
         for (int i = 0; i < skinProgressData.characterSkins.Count; i++)
         {
@@ -266,11 +264,9 @@ public class SkinManager : MonoBehaviour
 
         //DESERIALIZE CHOSEN SKINS
 
-        ChosenSkinsData chosenSkinsData = new ChosenSkinsData();
-
         jsonData = PlayerPrefs.GetString("ChosenSkins");
 
-        chosenSkinsData = JsonUtility.FromJson<ChosenSkinsData>(jsonData);
+        ChosenSkinsData chosenSkinsData = JsonUtility.FromJson<ChosenSkinsData>(jsonData);
 
         for (int i = 0; i < chosenSkinsData.chosenSkins.Count; i++)
         {
@@ -289,9 +285,7 @@ public class SkinManager : MonoBehaviour
 
         string jsonData = PlayerPrefs.GetString("SkinData");
 
-        SkinProgressData skinProgressData = new SkinProgressData();
-
-        skinProgressData = JsonUtility.FromJson<SkinProgressData>(jsonData);
+        SkinProgressData skinProgressData = JsonUtility.FromJson<SkinProgressData>(jsonData);
 
         for (int i = 0; i < skins.Count; i++)
         {
@@ -310,11 +304,9 @@ public class SkinManager : MonoBehaviour
 
         //DESERIALIZE CHOSEN SKINS
 
-        ChosenSkinsData chosenSkinsData = new ChosenSkinsData();
-
         jsonData = PlayerPrefs.GetString("ChosenSkins");
 
-        chosenSkinsData = JsonUtility.FromJson<ChosenSkinsData>(jsonData);
+        ChosenSkinsData chosenSkinsData = JsonUtility.FromJson<ChosenSkinsData>(jsonData);
 
         for (int i = 0; i < chosenSkins.Count; i++)
         {

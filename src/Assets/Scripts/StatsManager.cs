@@ -51,12 +51,10 @@ public class StatsManager : MonoBehaviour
 
     public void Load()
     {
-        PlayerStats playerStat = new PlayerStats(JsonUtility.FromJson<PlayerStats>(PlayerPrefs.GetString("PlayerStats")));
-        playerStats = new PlayerStats(playerStat);
+        playerStats = new PlayerStats(JsonUtility.FromJson<PlayerStats>(PlayerPrefs.GetString("PlayerStats")));
 
         string jsonForCharacterStats = PlayerPrefs.GetString("CharacterStats");
-        CharacterStatsData characterStatsData = new CharacterStatsData();
-        characterStatsData = JsonUtility.FromJson<CharacterStatsData>(jsonForCharacterStats);
+        CharacterStatsData characterStatsData = JsonUtility.FromJson<CharacterStatsData>(jsonForCharacterStats);
         characterStats.Clear();
         for (int i = 0; i < characterStatsData.characterStats.Count; i++)
         {
@@ -69,12 +67,10 @@ public class StatsManager : MonoBehaviour
     //Kayıt çektiğimizde adam silinmemesi için burada aşağıdaki fonksiyon çağrılıyor.
     public void LoadWithoutLosingData()
     {
-        PlayerStats playerStat = new PlayerStats(JsonUtility.FromJson<PlayerStats>(PlayerPrefs.GetString("PlayerStats")));
-        playerStats = new PlayerStats(playerStat);
+        playerStats = new PlayerStats(JsonUtility.FromJson<PlayerStats>(PlayerPrefs.GetString("PlayerStats")));
 
         string jsonForCharacterStats = PlayerPrefs.GetString("CharacterStats");
-        CharacterStatsData characterStatsData = new CharacterStatsData();
-        characterStatsData = JsonUtility.FromJson<CharacterStatsData>(jsonForCharacterStats);
+        CharacterStatsData characterStatsData = JsonUtility.FromJson<CharacterStatsData>(jsonForCharacterStats);
 
         for (int i = 0; i < characterStats.Count; i++)
         {

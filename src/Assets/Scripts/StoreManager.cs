@@ -157,8 +157,7 @@ public class StoreManager : MonoBehaviour
     void Load()
     {
         string jsonForStoreData = PlayerPrefs.GetString("StoreData");
-        StoreData storeData = new StoreData();
-        storeData = JsonUtility.FromJson<StoreData>(jsonForStoreData);
+        StoreData storeData = JsonUtility.FromJson<StoreData>(jsonForStoreData);
 
         newSkin = storeData.newSkin;
         newBall = storeData.newBall;

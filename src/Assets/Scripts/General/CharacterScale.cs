@@ -11,7 +11,7 @@ public class CharacterScale : MonoBehaviour
     {
         _ratio = 9f/16f;
         
-        var myRatio = (float)Screen.width/(float)Screen.height;
+        var myRatio = (float)Screen.width/Screen.height;
         for (int i = 0; i < characterList.Count; i++)
         {
             Transform trans = characterList[i];

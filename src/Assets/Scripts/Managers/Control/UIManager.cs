@@ -329,7 +329,7 @@ public class UIManager : MonoBehaviour
 
     public void SettingsButton()
     {
-        float y = ((float) Screen.height / (float) 1080) * 90f;
+        float y = Screen.height / 1080f * 90f;
         if (settingsOn)
         {
             vibrationButton.GetComponent<RectTransform>().DOMoveY(vibrationButton.GetComponent<RectTransform>().position.y + y,0.4f);

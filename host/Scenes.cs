@@ -729,7 +729,7 @@ public static class Scenes
         return Engine.MakePrefab(arena);
     }
 
-    // The AI's state machine (see PLAN.md, "Facts the scripts imply"). Each transition's state list is indexed by its decision's result.
+    // The AI's state machine. Each transition's state list is indexed by its decision's result.
     public static void BuildStates(out State firstState, out State remainState)
     {
         State remain = So<State>("RemainState");

@@ -534,7 +534,7 @@ public class AnalyticsManager : MonoBehaviour
         
     }
 
-    public static void AllGamePlayRank(int gameCount, int rank)  //Hangi oyun sayýsýnda nasýl bir sýralamaya gelmiþ
+    public static void AllGamePlayRank(int gameCount, int rank)  //Hangi oyun sayısında nasıl bir sıralamaya gelmiş
     {
         GameAnalytics.NewDesignEvent("GameCountRank:" +gameCount+":"+rank, 1);
     }

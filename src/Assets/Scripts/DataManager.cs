@@ -16,7 +16,7 @@ public class DataManager : MonoBehaviour
 
 
 
-    //Bütün verileri kaydettiðimiz bölüm
+    //Bütün verileri kaydettiğimiz bölüm
 
     public static void Save()
     {
@@ -46,7 +46,7 @@ public class DataManager : MonoBehaviour
     }
 
 
-    //Bütün verileri yüklediðimiz bölüm
+    //Bütün verileri yüklediğimiz bölüm
     public static void Load()
     {
         CharacterProgressData loadedData = JsonUtility.FromJson<CharacterProgressData>(PlayerPrefs.GetString("CharacterData"));

@@ -38,9 +38,9 @@ namespace Facebook.Unity
             Record(line + Parameters(parameters));
         }
 
-        public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
+        public static void LogPurchase(float amount, string currency = null, Dictionary<string, object> parameters = null)
         {
-            Record(Invariant($"Purchase {logPurchase} {currency}") + Parameters(parameters));
+            Record(Invariant($"Purchase {amount} {currency}") + Parameters(parameters));
         }
 
         private static string Parameters(Dictionary<string, object> parameters)

@@ -33,7 +33,7 @@ public static class Game
         TournamentManager.reward = false;
         TournamentManager.rematch = false;
         TournamentManager.dayGameCount = 0;
-        TournamentManager.watchAddCount = 0;
+        TournamentManager.watchAdCount = 0;
         GameManager.lastPlayArena = 0;
         GameManager.removeAds = false;
         GameManager.tournament = false;

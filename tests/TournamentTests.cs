@@ -37,7 +37,7 @@ public class TournamentTests
         Assert.Equal(gold, GoldManager.goldManager.goldAmount);
         Game.Do("click TournamentManager.BuyTicketAds");
         Assert.True(TournamentManager.ticket);
-        Assert.Equal(1, TournamentManager.watchAddCount);
+        Assert.Equal(1, TournamentManager.watchAdCount);
 
         Debug.isDebugBuild = true;
         Game.Do("key Q");

@@ -73,10 +73,10 @@ public class AdsManager : MonoBehaviour
                         GameManager.gameManager.Reset();
                         break;
                     case RewardedSource.tournamentRematch:
-                        TournamentManager.tournamentManager.RematchSuccesAds();
+                        TournamentManager.tournamentManager.RematchSuccessAds();
                         break;
                     case RewardedSource.tournamentTicket:
-                        TournamentManager.tournamentManager.TickedSuccesAds();
+                        TournamentManager.tournamentManager.TicketSuccessAds();
                         break;
                     case RewardedSource.trySkin:
                         SkinManager.skinManager.RewardedSuccessful();
@@ -117,10 +117,10 @@ public class AdsManager : MonoBehaviour
                         GameManager.gameManager.Reset();
                         break;
                     case RewardedSource.tournamentRematch:
-                        TournamentManager.tournamentManager.RematchSuccesAds();
+                        TournamentManager.tournamentManager.RematchSuccessAds();
                         break;
                     case RewardedSource.tournamentTicket:
-                        TournamentManager.tournamentManager.TickedSuccesAds();
+                        TournamentManager.tournamentManager.TicketSuccessAds();
                         break;
                     case RewardedSource.trySkin:
                         SkinManager.skinManager.RewardedSuccessful();

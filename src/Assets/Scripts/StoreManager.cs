@@ -47,7 +47,7 @@ public class StoreManager : MonoBehaviour
         }
     }
 
-    public void SetExlamationMarks(int index)
+    public void SetExclamationMarks(int index)
     {
         storeButtonExclamationMark.SetActive(true);
 
@@ -80,7 +80,7 @@ public class StoreManager : MonoBehaviour
     public void NewItem(NewItemType newItemType, int index)
     {
         this.newItemType = newItemType;
-        SetExlamationMarks(index);
+        SetExclamationMarks(index);
     }
 
     public void NewItem(NewItemType newItemType, int characterIndex, int index)
@@ -88,7 +88,7 @@ public class StoreManager : MonoBehaviour
         this.newItemType = newItemType;
         this.characterIndex = characterIndex;
         skinIndex = index;
-        SetExlamationMarks(index);
+        SetExclamationMarks(index);
     }
 
     public void NewItemChecked(NewItemType newItemType)

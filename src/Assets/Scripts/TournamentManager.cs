@@ -28,7 +28,7 @@ public class TournamentManager : MonoBehaviour
     public static bool rematch = false;
     public static bool fail;
     public static int dayGameCount = 0;
-    public static int watchAddCount = 0;
+    public static int watchAdCount = 0;
 
     [Header("Image")]
     public Sprite stepPanel;
@@ -75,7 +75,7 @@ public class TournamentManager : MonoBehaviour
 
         if (PlayerPrefs.HasKey("watchAddCount"))
         {
-            watchAddCount = PlayerPrefs.GetInt("watchAddCount");
+            watchAdCount = PlayerPrefs.GetInt("watchAddCount");
         }
 
     }
@@ -123,8 +123,8 @@ public class TournamentManager : MonoBehaviour
         stepCount = 0;
         PlayerPrefs.SetInt("stepCount", stepCount);
 
-        watchAddCount = 0;
-        PlayerPrefs.SetInt("watchAddCount", watchAddCount);
+        watchAdCount = 0;
+        PlayerPrefs.SetInt("watchAddCount", watchAdCount);
 
         dayGameCount = 0;
         PlayerPrefs.SetInt("dayGameCount", dayGameCount);
@@ -241,7 +241,7 @@ public class TournamentManager : MonoBehaviour
             claimButton.SetActive(false);
             startButton.SetActive(false);
 
-            adsTickedButton.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = watchAddCount + "/" + dayGameCount;
+            adsTickedButton.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = watchAdCount + "/" + dayGameCount;
             goldTickedButton.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = price.ToString();
         }
         else if (ticket)
@@ -288,8 +288,8 @@ public class TournamentManager : MonoBehaviour
     {
         stepCount = 0;
         PlayerPrefs.SetInt("stepCount", stepCount);
-        watchAddCount = 0;
-        PlayerPrefs.SetInt("watchAddCount", watchAddCount);
+        watchAdCount = 0;
+        PlayerPrefs.SetInt("watchAddCount", watchAdCount);
         ticket = false;
         PlayerPrefs.SetInt("ticket", 0);
         EditTournament();
@@ -306,7 +306,7 @@ public class TournamentManager : MonoBehaviour
         }
     }
 
-    public void RematchSuccesAds()
+    public void RematchSuccessAds()
     {
         dayGameCount--;
         PlayerPrefs.SetInt("dayGameCount", dayGameCount);
@@ -345,10 +345,10 @@ public class TournamentManager : MonoBehaviour
         }
     }
 
-    public void TickedSuccesAds()
+    public void TicketSuccessAds()
     {
-        watchAddCount++;
-        PlayerPrefs.SetInt("watchAddCount", watchAddCount);
+        watchAdCount++;
+        PlayerPrefs.SetInt("watchAddCount", watchAdCount);
         ticket = true;
         PlayerPrefs.SetInt("ticket", 1);
         EditTournament();
@@ -363,8 +363,8 @@ public class TournamentManager : MonoBehaviour
         PlayerPrefs.SetInt("reward", reward ? 1 : 0);
         stepCount = 0;
         PlayerPrefs.SetInt("stepCount", stepCount);
-        watchAddCount = 0;
-        PlayerPrefs.SetInt("watchAddCount", watchAddCount);
+        watchAdCount = 0;
+        PlayerPrefs.SetInt("watchAddCount", watchAdCount);
         dayGameCount++;
         PlayerPrefs.SetInt("dayGameCount", dayGameCount);
         ticket = false;
